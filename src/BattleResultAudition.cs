@@ -155,7 +155,7 @@ public class BattleResultAudition : MonoBehaviour
         {
             if (mAudition.showCate == 7)
             {
-                titleLabel.SetText(mAudition.textId);
+                titleLabel.SetText(mAudition.textId, 1);
             }
         }
         // The difficulty is added to a base text id, so each difficulty value needs its own

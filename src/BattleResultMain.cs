@@ -30,7 +30,7 @@ public class BattleResultMain : MonoBehaviour {
             m_Audition mAudition = SingletonMonoBehaviour<GameMain>.instance.toBattle.mAudition;
 
             // Modes not listed keep the default requestStep of rAudition.
-            switch (mAudition.showCate)
+            switch ((m_Audition.ShowCate)mAudition.showCate)
             {
                 case m_Audition.ShowCate.Solo:    requestStep = BresultStep.rAudition; break;
                 case m_Audition.ShowCate.SoloEvent:    requestStep = BresultStep.rAudition; break;

@@ -66,7 +66,7 @@ public class BattleTitleMain : SingletonMonoBehaviour<BattleTitleMain> {
             m_Audition ma = SingletonMonoBehaviour<GameMain>.instance.toBattle.mAudition;
 
             int mode = 0;
-            switch (ma.showCate) {
+            switch ((m_Audition.ShowCate)ma.showCate) {
                 case m_Audition.ShowCate.Solo: mode = 1; break;
                 case m_Audition.ShowCate.SoloEvent: mode = 1; break;
                 case m_Audition.ShowCate.SoloBattle: mode = 1; break;

@@ -195,7 +195,7 @@ public class Btl2SystemJudge
                     return true;
                 break;
             case CardSkill.TgtExtra.Type:
-                if (cardData.Ctype == (CardBase.Type)extraTypeParam)
+                if (cardData.Ctype == (CharaType)extraTypeParam)
                     return true;
                 break;
             case CardSkill.TgtExtra.Cost:

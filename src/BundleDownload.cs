@@ -28,6 +28,14 @@ public class BundleDownload : SingletonMonoBehaviour<BundleDownload> {
 	public void ReStartDownLoad(){
 		IsRequest = true;
 	}
+
+	/// <summary>
+	/// ダウンロードを止めて破棄する (次に使うときは作り直される)
+	/// </summary>
+	public void StonDestroy(){
+		IsRequest = false;
+		Destroy(this.gameObject);
+	}
 	/// <summary>
 	/// アセットバンドルのダウンロード処理をリクエストする
 	/// </summary>

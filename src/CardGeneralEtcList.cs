@@ -93,7 +93,7 @@ public class CardGeneralEtcList : SceneChildControll
 		UpdateSceneChild ();
 		// The mode change is written to the animator only once the scene is active; otherwise the
 		// change stays pending until it is.
-		if (EtcModeChange == true && scState != SceneStatus.NonScene) {
+		if (EtcModeChange == true && scState != SceneChildState.NonScene) {
 			EtcModeChange = false;
 			SetInteger (MODE_INT, EtcMode);
 		}
@@ -118,6 +118,8 @@ public class CardGeneralEtcList : SceneChildControll
 		}
 	}
 		
+
+	public override void StartSceneChild() { StartSceneChild(EtcMode); }
 
 	/// <summary>
 	/// シーンの切り替え時に通る関数

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UniLinq;
-using TweenHelper;
-using KotodamaSounds;
-using Template.UI.WidgetHelper;
 
 /// <summary>
 /// Drives the sign-up screens: wires buttons to CreateUserMain, shows and hides each step's panel,

@@ -1,5 +1,5 @@
 using UnityEngine;
-using KotodamaSounds;
+using eHttpRecvDataResultSrc = HttpRecvDataBase.RCode;
 
 /// <summary>
 /// Step state machine for sign-up. Buttons only set requestStep; Update applies it once no

@@ -237,7 +237,7 @@ public class DebugScene : MonoBehaviour
 	int onFinishallowAllStory(HttpRecvData_debug_DebugProcess recvData)
 	{
 		// On failure the "in progress" message stays on screen, since only success overwrites it.
-		if( recvData.r == (int)STSRRESULT.SUCCESS )
+		if( recvData.r == HttpRecvDataBase.RCode.Success )
 		{
 			msg = "現在のキャラの全ストーリーを解放しました。";
 			msg2 = "再起動して下さい。";
@@ -254,7 +254,7 @@ public class DebugScene : MonoBehaviour
 	}
 	int onFinishallowAudition(HttpRecvData_debug_DebugProcess recvData)
 	{
-		if( recvData.r == (int)STSRRESULT.SUCCESS )
+		if( recvData.r == HttpRecvDataBase.RCode.Success )
 		{
 			msg = "現在のキャラで使える全オーディションを解放しました。";
 			msg2 = "再起動して下さい。";
@@ -270,7 +270,7 @@ public class DebugScene : MonoBehaviour
 	}
 	int onFinishaddAllDress(HttpRecvData_debug_DebugProcess recvData)
 	{
-		if( recvData.r == (int)STSRRESULT.SUCCESS )
+		if( recvData.r == HttpRecvDataBase.RCode.Success )
 		{
 			msg = "全衣装追加しました。";
 			msg2 = "再起動して下さい。";
@@ -286,7 +286,7 @@ public class DebugScene : MonoBehaviour
 	}
 	int onFinishaddAllSerif(HttpRecvData_debug_DebugProcess recvData)
 	{
-		if( recvData.r == (int)STSRRESULT.SUCCESS )
+		if( recvData.r == HttpRecvDataBase.RCode.Success )
 		{
 			msg = "全台詞カード追加しました。";
 			msg2 = "再起動して下さい。";
@@ -302,7 +302,7 @@ public class DebugScene : MonoBehaviour
 	}
 	int onFinishaddAllItem(HttpRecvData_debug_DebugProcess recvData)
 	{
-		if( recvData.r == (int)STSRRESULT.SUCCESS )
+		if( recvData.r == HttpRecvDataBase.RCode.Success )
 		{
 			msg = "全アイテム追加しました。";
 			msg2 = "再起動して下さい。";
@@ -318,7 +318,7 @@ public class DebugScene : MonoBehaviour
 	}
 	int onFinishstaminaRecover(HttpRecvData_debug_DebugProcess recvData)
 	{
-		if( recvData.r == (int)STSRRESULT.SUCCESS )
+		if( recvData.r == HttpRecvDataBase.RCode.Success )
 		{
 			msg = "現在のキャラのLPを回復しました。";
 			msg2 = "再起動して下さい。";

@@ -30,9 +30,9 @@ public class FirstDownloadCheckWindow : MonoBehaviour
 	{
 		get
 		{
-			// Counts as open in every state except EXIT, including while it is still opening or
+			// Counts as open in every state except NonScene, including while it is still opening or
 			// closing.
-			return scCtrl.scState!=SceneChildControll.SC_STATE.EXIT?true:false;	
+			return scCtrl.scState!=SceneChildControll.SceneChildState.NonScene?true:false;	
 		}
 	}
 

@@ -17,6 +17,12 @@ public static class GameObjectExtensions
             .ToArray();
     }
 
+    // 親を付け替えて位置と大きさを親に合わせる (NguiSupport.SetParent と同じ)
+    public static void SetParent(this GameObject self, Transform parent)
+    {
+        NguiSupport.SetParent(self, parent);
+    }
+
     public static void DestroyChildren(this GameObject self, bool includeInactive = false)
     {
         // Destroyed children remain in the array until the end of the frame, and destroying a

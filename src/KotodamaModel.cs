@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using Kotodama;
 using System.Diagnostics;
-using Debug = UnityEngine.Debug;
 
 
 // even if the model has no lipsync, you must attach and use this script.

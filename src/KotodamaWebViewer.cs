@@ -11,7 +11,7 @@ public class KotodamaWebViewer : MonoBehaviour
     {
         get
         {
-            return windowControll.windowState != WindowController.WINDOW_STATE.Close;
+            return windowControll.windowState != WindowController.WindowState.Close && windowControll.windowState != WindowController.WindowState.None;
         }
     }
 

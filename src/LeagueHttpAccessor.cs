@@ -43,7 +43,7 @@ public static class LeagueHttpAccessor {
 		if( (rankingTimeNormal + m_league.rankingInterval + rankingCalcSec) <= now || 
 			(m_leagueEvent != null && (rankingTimeEvent + m_leagueEvent.rankingInterval + rankingCalcSec) <= now )
 		) {
-			KotodamaHttpAccessor.league_Top(onFinish_league_Top);
+			KotodamaHttpAccessor.league_Top(r => { onFinish_league_TopFunc = onFinish; return onFinish_league_Top(r); });
 		}
 		else {
 			returnCacheTop();
@@ -84,6 +84,7 @@ public static class LeagueHttpAccessor {
 	public static void league_Ranking(bool forEvent, bool forMe, System.Func<HttpRecvData_league_Ranking, int> onFinish) {
 		mForMe = forMe;
 		mForEvent = forEvent;
+		onFinish_league_RankingFunc = onFinish;
 		
 		int now = KotodamaDataManager.nowTime;
 		m_LeagueEvent m_leagueEvent = KotodamaDataManager.getMst<m_LeagueEvent>().Where(p => p.startTime <= now && now < p.closeTime).FirstOrDefault();
@@ -102,8 +103,6 @@ public static class LeagueHttpAccessor {
 		if(!forEvent) {
 			// ノーマル
 			m_League m_league = KotodamaDataManager.getMst<m_League>()[0];
-			// onFinish is stored only when a request is sent; the cached path below reuses the
-			// callback from the last server request.
 			if( (rankingTimeNormal + m_league.rankingInterval + rankingCalcSec) <= KotodamaDataManager.nowTime ) {
 				onFinish_league_RankingFunc = onFinish;
 				KotodamaHttpAccessor.league_Ranking(forEvent ,onFinish_league_Ranking);
@@ -168,8 +167,6 @@ public static class LeagueHttpAccessor {
 			}
 		}
 		
-		// Not null-checked: serving from cache before any server ranking request has stored a
-		// callback throws here.
 		onFinish_league_RankingFunc(recvData);
 	}
 	

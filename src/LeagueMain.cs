@@ -91,13 +91,15 @@ public class LeagueMain : MonoBehaviour
 		if(SingletonMonoBehaviour<GameMain>.instance.toCard.FromAudition) {
 			selectAudition = SingletonMonoBehaviour<GameMain>.instance.toCard.mAudition;
 			selectEnemyId = SingletonMonoBehaviour<GameMain>.instance.toCard.EnemyId;
+			enemyData = SingletonMonoBehaviour<GameMain>.instance.toCard.EnemyData;
 			SingletonMonoBehaviour<GameMain>.instance.toCard.Clear();
 			ChangeMatchCheck();
 			lMatchCheck.SetInfomation(selectAudition);
 		}else if(SingletonMonoBehaviour<GameMain>.instance.toRoom.FromAudition) {
 			// Roomから
-			m_audition = SingletonMonoBehaviour<GameMain>.instance.toRoom.mAudition;
+			selectAudition = SingletonMonoBehaviour<GameMain>.instance.toRoom.mAudition;
 			selectEnemyId = SingletonMonoBehaviour<GameMain>.instance.toRoom.EnemyId;
+			enemyData = SingletonMonoBehaviour<GameMain>.instance.toRoom.EnemyData;
 			SingletonMonoBehaviour<GameMain>.instance.toRoom.Clear();
 			ChangeMatchCheck();
 			lMatchCheck.SetInfomation(selectAudition);
@@ -161,16 +163,15 @@ public class LeagueMain : MonoBehaviour
 			break;
 		case LeagueStep.SceneChangeDeck:
 			// カードオーディション　デッキ編成
-			SingletonMonoBehaviour<GameMain>.instance.toCard.League2Card(selectAudition, selectEnemyId);
+			SingletonMonoBehaviour<GameMain>.instance.toCard.League2Card(selectAudition, selectEnemyId, enemyData);
 			break;
 		case LeagueStep.SceneChangeDress:
 			// カードオーディション ドレス編成
-			SingletonMonoBehaviour<GameMain>.instance.toRoom.LeagueRoom(selectAudition, selectEnemyId);
+			SingletonMonoBehaviour<GameMain>.instance.toRoom.LeagueRoom(selectAudition, selectEnemyId, enemyData);
 			break;
 		case LeagueStep.SceneChangeBattle:
 			// カードオーディション　バトルー直前
-			SingletonMonoBehaviour<GameMain>.instance.GetEnemyData(selectEnemyId);
-			SingletonMonoBehaviour<GameMain>.instance.toBattle.League2Battle(selectAudition);
+			SingletonMonoBehaviour<GameMain>.instance.GetEnemyData(selectEnemyId, () => SingletonMonoBehaviour<GameMain>.instance.toBattle.League2Battle(selectAudition));
 			break;
 		case LeagueStep.ScencEnd:
 			SingletonMonoBehaviour<GameMain>.instance.CallScene(nextScene);

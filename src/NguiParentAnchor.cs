@@ -11,6 +11,6 @@ public class NguiParentAnchor : MonoBehaviour
 	{
 		// Needs a UIRect on this object and a parent. Edges are offset from the parent.
 		var r = GetComponent<UIRect>();
-		r.SetAnchor((transform.parent as Component).gameObject, anchorLeft, anchorRight, anchorBottom, anchorTop);
+		r.SetAnchor((transform.parent as Component).gameObject, anchorLeft, anchorBottom, anchorRight, anchorTop);
 	}
 }

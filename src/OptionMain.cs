@@ -4,7 +4,7 @@ using Kotodama;
 /// <summary>
 /// オプション画面
 /// </summary>
-[RequireComponent(typeof(ItemListGameObject))]
+[RequireComponent(typeof(OptionGameObject))]
 public class OptionMain : MonoBehaviour
 {
     /// <summary>

@@ -223,7 +223,7 @@ public class ReportInfomationItem : MonoBehaviour {
 	            labelText.SetTextId(50012008);//消費アイテム
 	            ItemWork itemWork = new ItemWork();
 	            itemWork.InitItemId(uPrize.prm1,uPrize.prm2);
-	            labelText.LabelReplaceP1(itemWork.GetItemName);
+	            labelText.LabelReplaceP1(SingletonMonoBehaviour<AllCsvList>.instance.GetText(itemWork.GetItemName,1));
 	            labelText.LabelReplaceP2(uPrize.prm2);
 	            break;
 	        default: break;

@@ -87,7 +87,7 @@ public class RewardRelaship : MonoBehaviour
 		// next_exp comes from the first row, so at least one level must be gained or indexing
 		// throws.
 		for (int lv = bef_lv; lv < aft_lv; lv++) {
-			m_RerashipLv Temp = KotodamaDataManager.getMst<m_RerashipLv> ().Where (p => p.id == bef_lv).FirstOrDefault ();
+			m_RerashipLv Temp = KotodamaDataManager.getMst<m_RerashipLv> ().Where (p => p.id == lv).FirstOrDefault ();
 			mRerashipList.Add (Temp);
 		}
 		before_exp = charaBase.relashipExp - uChara.relashipExp;

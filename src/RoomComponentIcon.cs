@@ -124,7 +124,7 @@ public class RoomComponentIcon : MonoBehaviour {
             prefabSelectCreateFlag = true;
         }
     }
-    public void NumIconSetting(Int32 num, Boolean flag)
+    public void NumIconSetting(Int32 num, Boolean flag = false)
     {
         if (!NumIconObj || !NumIconLabel)
         {

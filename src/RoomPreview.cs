@@ -88,13 +88,13 @@ public class RoomPreview : SceneChildControll {
 	bool setIcon;
 	/// <summary>
 	/// Runs from Update until it succeeds once; the icon list is filled only after the scene leaves
-	/// Init, since the character may not be ready yet.
+	/// NonScene, since the character may not be ready yet.
 	/// </summary>
 	void SetIcon() {
 		if( setIcon == true )
 			return;
 
-		if( scState == SceneState.Init )	//準備OKでキャラがいないときがあるので初期化が終わってから実行する
+		if( scState == SceneChildState.NonScene )	//準備OKでキャラがいないときがあるので初期化が終わってから実行する
 			return;
 
 		setIcon = true;

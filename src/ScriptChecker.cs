@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Ionic.Zlib;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 
 /// <summary>

@@ -69,20 +69,20 @@ public class SerialGameObject : MonoBehaviour {
 			KotodamaHttpAccessor.serial_Use(serialcodeText,OnFinishserial_Use);
 		}
 	}
-	private int OnFinishserial_Use( Kotodama.HttpRecvData_serial_Use recvData ) {
+	private int OnFinishserial_Use( HttpRecvData_serial_Use recvData ) {
 		// Each failure code shows its own message; unknown codes share the not-found message.
-		if (recvData.r != Kotodama.HttpRecvDataBase.RCode.Success){
+		if (recvData.r != HttpRecvDataBase.RCode.Success){
 			switch(recvData.r){
-				case Kotodama.HttpRecvData_serial_Use.RCode.SerialBlocking:
+				case HttpRecvData_serial_Use.RCode.SerialBlocking:
 					OpenSystemWindow(60007062);//すいません。使用できないシリアルコードです。
 					break;
-				case Kotodama.HttpRecvData_serial_Use.RCode.SerialNotExist:
+				case HttpRecvData_serial_Use.RCode.SerialNotExist:
 					OpenSystemWindow(60007061);//該当するシリアルが見つかりませんでした。
 					break;
-				case Kotodama.HttpRecvData_serial_Use.RCode.SerialUsed:
+				case HttpRecvData_serial_Use.RCode.SerialUsed:
 					OpenSystemWindow(60007063);//該当するシリアルはすでに利用済みです。
 					break;
-				case Kotodama.HttpRecvData_serial_Use.RCode.SerialDuplicate:
+				case HttpRecvData_serial_Use.RCode.SerialDuplicate:
 					OpenSystemWindow(60007064);//このシリアルは同一キャンペーンでは利用できません。
 					break;
 				default:

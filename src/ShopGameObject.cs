@@ -927,7 +927,7 @@ public class ShopGameObject : MonoBehaviour
     /// <summary> 受信結果のメッセージを表示する.</summary>
     private void ShowMessage( HttpRecvData_purchase_PurchaseAndroid recvData )
     {
-        if( recvData.r != HttpRecvData_r.SUCCESS ){ return; }
+        if( recvData.r != HttpRecvDataBase.RCode.Success ){ return; }
 
         // The prize message for the inventory result is shown only on success with a prize
         // present; failures show nothing.
@@ -937,7 +937,7 @@ public class ShopGameObject : MonoBehaviour
     /// <summary> 受信結果のメッセージを表示する.</summary>
     private void ShowMessage( HttpRecvData_shop_Buy recvData )
     {
-        if( recvData.r != HttpRecvData_r.SUCCESS )          // 失敗メッセージ
+        if( recvData.r != HttpRecvDataBase.RCode.Success )          // 失敗メッセージ
         { systemWindow.SystemWindowOpen( 50359018 ); }      // 何も取得できませんでした
         else
         {

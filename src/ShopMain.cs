@@ -29,6 +29,12 @@ public class ShopMain : MonoBehaviour
 
         ScencEnd,           //次のシーンへ
     }
+    /// <summary>購入の種類(ショップの形態番号と同じ並び)</summary>
+    public enum KindPurchase { Coin = 1, Crystal, Dress, Other, Item }
+
+    /// <summary>支払う通貨(KotodamaIconKind.IconKind)</summary>
+    public enum CurrrentMoney { Coin = KotodamaIconKind.IconKind.Coin, Crystal = KotodamaIconKind.IconKind.Crystal }
+
     public ShopStep requestStep = ShopStep.Top;
 
     private ShopStep nowStep;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Kotodama;
-using Extensions;
 using System;
 using UniLinq;
 

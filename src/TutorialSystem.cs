@@ -401,7 +401,7 @@ public class TutorialSystem : MonoBehaviour {
 	private void WindowStateChange( WindowController.WindowState state )
 	{
 		Debug.Log ("WindowStateChange=" + state);
-		if (state == WindowController.WindowState.Closed) {
+		if (state == WindowController.WindowState.Close) {
 			//CLOSEアニメーション終了！
 			scrBanner.ClearBannerList ();
 			windowObj.SetActive (false);

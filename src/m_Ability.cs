@@ -14,5 +14,6 @@ public class m_Ability {
 	public int kind2;
 	public int prm21;
 	public int prm22;
+	public int delCrystal;
 
 }

@@ -34,5 +34,6 @@ public class u_Audition {
 	public int challBCleared;
 	public int challCCleared;
 	public int npcId;
+	public int serialCodeRegTime;
 
 }

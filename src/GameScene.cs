@@ -1,0 +1,36 @@
+/// <summary>
+/// シーン (メンバー名 = シーン名、KotodamaCommon.GameSceneName)。並びはデバッグメニューの並び
+/// </summary>
+public enum GameScene
+{
+	initialize,
+	create_user,
+	first_download,
+	title,
+	home,
+	loginbonus,
+	audition,
+	battle_title,
+	battle2,
+	battle_result,
+	league,
+	card_general,
+	card_model,
+	room,
+	shop,
+	gacha,
+	story,
+	adv,
+	oshigoto,
+	minigame_title,
+	minigame_result,
+	manager,
+	friend,
+	report,
+	item_list,
+	option,
+	infomation,
+	serial,
+	other,
+	create_character,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 他ユーザデータ取得　HTTP通信　送信データ
+/// </summary>
+public class HttpSendData_data_GetEnemyData : HttpSendDataBase
+{
+	public int userId;
+}

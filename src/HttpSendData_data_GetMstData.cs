@@ -1,0 +1,6 @@
+/// <summary>
+/// マスタ取得　HTTP通信　送信データ
+/// </summary>
+public class HttpSendData_data_GetMstData : HttpSendDataBase
+{
+}

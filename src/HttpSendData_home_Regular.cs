@@ -1,0 +1,6 @@
+/// <summary>
+/// ホーム　HTTP通信(定期)　送信データ
+/// </summary>
+public class HttpSendData_home_Regular : HttpSendDataBase
+{
+}

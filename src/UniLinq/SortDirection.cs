@@ -1,0 +1,8 @@
+namespace UniLinq
+{
+	internal enum SortDirection
+	{
+		Ascending,
+		Descending
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// m_Gift テーブルの構造体
+/// </summary>
+public class m_Gift {
+	public int id;
+}

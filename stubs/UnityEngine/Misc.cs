@@ -1,0 +1,59 @@
+// Stand-in for the Unity engine: physics queries (nothing to hit), legacy network view (no networking), audio (state only, no sound), UnityEngine.UI/Events.
+using System;
+
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 normal;
+	}
+
+	public static class Physics
+	{
+		// no collision geometry exists here, so a ray hits nothing
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool loop;
+		[NonSerialized] float startTime = -1f;
+		// no sound: a clip counts as playing for its length (or until stopped when it loops)
+		public bool isPlaying { get { return startTime >= 0 && clip != null && (loop || Time.time - startTime < clip.length); } }
+		public void Play() { startTime = Time.time; }
+		public void Stop() { startTime = -1f; }
+	}
+
+	public struct NetworkViewID { }
+	public enum NetworkStateSynchronization { Off, ReliableDeltaCompressed, Unreliable }
+
+	public class NetworkView : Behaviour
+	{
+		public NetworkViewID viewID;
+		public NetworkStateSynchronization stateSynchronization = NetworkStateSynchronization.ReliableDeltaCompressed;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : MonoBehaviour { }
+}
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+}
