@@ -40,7 +40,17 @@ public class HomeOther : MonoBehaviour
 	public void TitleClick() { CallScene(GameScene.title); }
 
 	public void HelperClick() { webViewer.OpenWindow(m_BrowserUrl.Id.Others, "help"); }
-	public void TakeOverIdClick() { webViewer.OpenWindow(m_BrowserUrl.Id.Others, "takeover"); }
+	/// <summary>引き継ぎ: パスワードを発行して (account_Regist) 事務所名と一緒に見せる。別の端末の引き継ぎで入力する</summary>
+	public void TakeOverIdClick()
+	{
+		string pw = Random.Range(10000000, 100000000).ToString();
+		KotodamaHttpAccessor.account_Regist(pw, recv => {
+			AllCsvList text = SingletonMonoBehaviour<AllCsvList>.instance;
+			if (recv.r == HttpRecvDataBase.RCode.Success) FindObjectOfType<HomeOtherObject>().systemWindow.SystemWindowOpen(text.GetText(50908030, 1),
+				text.GetText(50908030, 2).Replace("@param1@", KotodamaDataManager.u_user.productionName).Replace("@param2@", pw), text.GetText(50908030, 3));
+			return 0;
+		});
+	}
 	public void InquiryClick() { webViewer.OpenWindow(m_BrowserUrl.Id.Others, "inquiry"); }
 	/// <summary>法定表記 (特定商取引法に基づく表記)</summary>
 	public void LegalNotationClick() { webViewer.OpenWindow(m_BrowserUrl.Id.TradeLaw); }

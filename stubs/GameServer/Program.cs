@@ -10,7 +10,7 @@ using System.Text;
 using System.Web;
 using LitJson;
 
-static class Program
+public static class Program
 {
 	// 共通鍵 (KotodamaHttpServer と同じ仮の文字列)
 	const string KEY = "COMMON_KEY_PLACEHOLDER", IV = "COMMON_IV_PLACEHOLDER";
@@ -33,7 +33,13 @@ static class Program
 
 	static void Main(string[] args)
 	{
-		host = "127.0.0.1:" + args[0];
+		Serve(Start(args[0]));
+	}
+
+	/// <summary>127.0.0.1:port で受け付け始める (答えるのは Serve。テストは同じプロセスで動かす)</summary>
+	public static HttpListener Start(string port)
+	{
+		host = "127.0.0.1:" + port;
 		// 計算プロパティ (u_Chara.stamina など、クライアントの保存データを読む) は呼ばず、フィールドだけを書く
 		JsonMapper.RegisterExporter<u_Chara>(Fields);
 		JsonMapper.RegisterExporter<u_User>(Fields);
@@ -42,8 +48,15 @@ static class Program
 		http.Prefixes.Add("http://" + host + "/");
 		http.Start();
 		Console.WriteLine("GameServer listening on http://" + host + "/");
-		while (true) {
-			HttpListenerContext ctx = http.GetContext();
+		return http;
+	}
+
+	/// <summary>止められるまで答える</summary>
+	public static void Serve(HttpListener http)
+	{
+		while (http.IsListening) {
+			HttpListenerContext ctx;
+			try { ctx = http.GetContext(); } catch (Exception) when (!http.IsListening) { return; }
 			try {
 				byte[] body = Serve(ctx.Request);
 				if (body == null) ctx.Response.StatusCode = 404;
@@ -74,7 +87,7 @@ static class Program
 			// オープニングムービー (仮の短いファイル)、アセットバンドル (中身のないzip: アセットは空の代替物になる)、ブラウザのページ
 			if (path == "/unitymovie/product/opening.mp4") return Encoding.ASCII.GetBytes("\0\0\0\x14ftypisom\0\0\x02\0isom");
 			if (path.Contains("/os1/")) return Encoding.ASCII.GetBytes("PK\x05\x06" + new string('\0', 18));
-			if (path.StartsWith("/web/")) return Encoding.UTF8.GetBytes("<html><body>" + WebUtility.HtmlEncode(path) + "</body></html>");
+			if (path.Contains("/web/")) return Encoding.UTF8.GetBytes("<html><body>" + WebUtility.HtmlEncode(path) + "</body></html>");
 			return null;
 		}
 		NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(req.InputStream).ReadToEnd());

@@ -19,7 +19,7 @@ namespace UnityEngine
 		internal static bool makingAsset;
 		static int hold;
 		static readonly List<Component> pending = new List<Component>();
-		const int MaxFill = 3;
+		const int MaxFill = 5;
 		const BindingFlags Decl = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		// ---- lifecycle ----

@@ -1,0 +1,59 @@
+// Plays the engine's part: the device. Commands, one a line: tap NAME, type NAME TEXT, wait N, look, quit.
+// look shows the loaded scenes, the active labels and inputs (name: text), the web view's page and the GUI texts.
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Device
+{
+	/// <summary>frames still to run before the next command</summary>
+	public static int Waiting;
+
+	public static void Frame()
+	{
+		EngineLoop.Frame();
+		if (Waiting > 0) Waiting--;
+	}
+
+	public static string Run(string line)
+	{
+		string[] w = line.Trim().Split(' ', 3);
+		switch (w[0]) {
+		case "tap":
+			GameObject go = Find(w[1]);
+			if (go != null) UICamera.Tap(go);
+			else EngineLoop.PressGui(line.Trim().Substring(4));
+			return "";
+		case "type":
+			GameObject input = Find(w[1]);
+			if (input == null) return "no " + w[1] + "\n";
+			UICamera.Type(input, w.Length > 2 ? w[2] : "");
+			return "";
+		case "wait": Waiting = int.Parse(w[1]); return "";
+		case "quit": Application.Quit(); return "";
+		case "look": return Look();
+		}
+		return "? tap NAME | type NAME TEXT | wait N | look | quit\n";
+	}
+
+	/// <summary>the active object of that name (or path), else the button holding a label showing that text</summary>
+	static GameObject Find(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go != null) return go;
+		UILabel label = Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.text == name);
+		for (Transform t = label?.transform; t != null; t = t.parent)
+			if (t.GetComponentsInChildren<UIButton>().Any(b => b.transform == t)) return t.gameObject;
+		return label?.gameObject;
+	}
+
+	static string Look()
+	{
+		var sb = new StringBuilder("scene: " + string.Join(", ", EngineLoop.LoadedScenes) + "\n");
+		foreach (UILabel l in Object.FindObjectsOfType<UILabel>()) if (l.text != "") sb.Append(l.name + ": " + l.text.Replace("\n", " / ") + "\n");
+		foreach (UIInput i in Object.FindObjectsOfType<UIInput>()) sb.Append(i.name + ": " + i.value + "\n");
+		foreach (WebViewObject w in Object.FindObjectsOfType<WebViewObject>()) sb.Append("web: " + w.url + "\n");
+		foreach (string t in EngineLoop.GuiTexts) sb.Append("gui: " + t + "\n");
+		return sb.ToString();
+	}
+}

@@ -1,0 +1,159 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start (host/) in-process against the server stand-in in-process; one engine, so these run one at a time.</summary>
+public class StartTests
+{
+	static readonly string Server = StartServer();
+
+	static string StartServer()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
+		probe.Stop();
+		HttpListener http = Program.Start(port);
+		new Thread(() => Program.Serve(http)) { IsBackground = true }.Start();
+		return "127.0.0.1:" + port;
+	}
+
+	/// <summary>a device with this data folder, as a fresh process would start it</summary>
+	static void Boot(string dir)
+	{
+		KotodamaDataManager.ClearUser();
+		KotodamaDataManager.ClearMst();
+		Scenes.Start(dir, Server);
+		EngineLoop.FixedDelta = 0.005f;
+	}
+
+	/// <summary>frames until done (the command, if any, is given every 50 frames)</summary>
+	static void Until(Func<bool> done, string command = null)
+	{
+		for (int i = 0; i < 20000 && !done(); i++) {
+			if (command != null && i % 50 == 0) Device.Run(command);
+			Device.Frame();
+			Thread.Sleep(1);
+		}
+		Assert.True(done(), "timed out in " + Scene + (command == null ? "" : " at " + command) + "\n" + Device.Run("look"));
+	}
+
+	static string Scene { get { return Application.loadedLevelName; } }
+	static void Do(params string[] commands) { foreach (string c in commands) Device.Run(c); }
+	/// <summary>the sign-up step shown, once its animation is over</summary>
+	static CreateUserMain.CreateStep Step
+	{
+		get { return UnityEngine.Object.FindObjectOfType<CreateUserGameObject>().IsActive ? CreateUserMain.CreateStep.None : UnityEngine.Object.FindObjectOfType<CreateUserMain>().nowStep; }
+	}
+	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+	static string NewDir() { return Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N")); }
+
+	/// <summary>first start up to the name step: master data fetched, terms accepted</summary>
+	static void ToCreateUser(string dir)
+	{
+		Boot(dir);
+		Until(() => UnityEngine.Object.FindObjectOfType<WebViewObject>() != null);
+		Assert.True(File.Exists(Path.Combine(dir, "data", "m_GeneralSetting")));
+		Do("tap YesBtn");
+		Until(() => Scene == "create_user" && Step == CreateUserMain.CreateStep.Step1);
+		Assert.True(File.Exists(Path.Combine(dir, "data", "AreementCheck")));
+	}
+
+	static void Name(string name, string office)
+	{
+		Do("type userNameInput " + name, "type officeNameInput " + office, "tap step1Btn");
+	}
+
+	/// <summary>a new user: named, idol 2 chosen, registered, first download, title, home</summary>
+	static void NewUser(string dir, string office)
+	{
+		ToCreateUser(dir);
+		Name("ひな", office);
+		Until(() => Step == CreateUserMain.CreateStep.Step2);
+		Do("tap step2Btn");
+		Until(() => Step == CreateUserMain.CreateStep.Step3);
+		Do("tap step3Ch02Btn");
+		Until(() => Step == CreateUserMain.CreateStep.Step4);
+		Do("tap step4Btn");
+		Until(() => Step == CreateUserMain.CreateStep.Step5);
+		Do("tap step5Btn");
+		Until(() => Scene == "title", "tap endBtn");
+		Until(() => Scene == "home", "tap homeButton");
+	}
+
+	static string Office() { return "事務所" + Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+	[Fact]
+	public void NewUserReachesHome()
+	{
+		string office = Office();
+		NewUser(NewDir(), office);
+		Assert.Equal(office, KotodamaDataManager.u_user.productionName);
+		Assert.Equal(2, Kotodama.KotodamaCommon.NowCharaNo);
+	}
+
+	[Fact]
+	public void ReturningUserReadsRecordsBack()
+	{
+		string dir = NewDir(), office = Office();
+		NewUser(dir, office);
+		Boot(dir);
+		Assert.Null(KotodamaDataManager.u_user);
+		Until(() => Scene == "title");
+		Assert.Equal(office, KotodamaDataManager.u_user.productionName);
+		Until(() => Scene == "home", "tap homeButton");
+		Assert.Equal(2, Kotodama.KotodamaCommon.NowCharaNo);
+	}
+
+	[Fact]
+	public void NamesRefused()
+	{
+		string taken = Office();
+		NewUser(NewDir(), taken);
+		ToCreateUser(NewDir());
+		Name("", "");
+		Until(() => Label("userNameError") != "");
+		Assert.Equal(Label("userNameError"), Label("officeNameError"));
+		Do("tap OK");
+		Name("みお", taken);
+		Until(() => Label("officeNameError") != "" && Label("userNameError") == "");
+		Assert.Contains("すでに使われています", Label("officeNameError"));
+		Do("tap OK");
+		Name("みお", Office());
+		Until(() => Step == CreateUserMain.CreateStep.Step2);
+	}
+
+	[Fact]
+	public void WrongKeyFailsToDecode()
+	{
+		byte[] plain = CommonEncoder.utf2bin("{\"r\":0,\"serverTime\":1700000000}");
+		byte[] enc = CommonEncoder.Encrypt("COMMON_KEY_PLACEHOLDER", "COMMON_IV_PLACEHOLDER", CommonEncoder.Compress(plain));
+		Assert.Equal(plain, CommonEncoder.Decompress(CommonEncoder.Decrypt("COMMON_KEY_PLACEHOLDER", "COMMON_IV_PLACEHOLDER", enc)));
+		// KotodamaHttpServer.DecodeData under another user's key throws, so it tries the common key and then reads "de" as taken over
+		for (int i = 0; i < 20; i++)
+			Assert.ThrowsAny<Exception>(() => CommonEncoder.Decompress(CommonEncoder.Decrypt("other key " + i, "other iv", enc)));
+	}
+
+	[Fact]
+	public void TimeChecksOnTheirEdges()
+	{
+		const int monday10 = 1704034800 + 10 * 3600;	// 2024-01-01 (Monday) 10:00 JST
+		KotodamaDataManager.nowTime = monday10;
+		Assert.True(KotodamaDataManager.CheckNowTime(monday10, monday10 + 1));
+		Assert.False(KotodamaDataManager.CheckNowTime(monday10 + 1, 0));
+		Assert.False(KotodamaDataManager.CheckNowTime(0, monday10));
+		Assert.True(KotodamaDataManager.CheckNowTime(0, 0));
+		Assert.True(KotodamaDataManager.CheckToDaySecAndDayOfWeek(2, 36000, 36001));
+		Assert.False(KotodamaDataManager.CheckToDaySecAndDayOfWeek(2, 0, 36000));
+		Assert.False(KotodamaDataManager.CheckToDaySecAndDayOfWeek(1 | 4 | 8 | 16 | 32 | 64, 0, 0));
+		Assert.True(KotodamaDataManager.CheckToDaySecAndDayOfWeek(0, 36000, 0));
+		Assert.Equal(0, KotodamaDataManager.GetTodaySecAndDayOfWeekEndTime(0, 0, 0));
+		Assert.Equal(monday10 + 3600, KotodamaDataManager.GetTodaySecAndDayOfWeekEndTime(0, 0, 39600));
+		Assert.Equal(monday10 + 14 * 3600, KotodamaDataManager.GetTodaySecAndDayOfWeekEndTime(2, 0, 0));
+	}
+}
