@@ -7,10 +7,13 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start (host/) in-process against the server stand-in in-process; one engine, so these run one at a time.</summary>
+// one engine and one data store per process: the tests run one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The start (host/) in-process against the server stand-in in-process; the other scene tests start from here.</summary>
 public class StartTests
 {
-	static readonly string Server = StartServer();
+	internal static readonly string Server = StartServer();
 
 	static string StartServer()
 	{
@@ -24,7 +27,7 @@ public class StartTests
 	}
 
 	/// <summary>a device with this data folder, as a fresh process would start it</summary>
-	static void Boot(string dir)
+	internal static void Boot(string dir)
 	{
 		KotodamaDataManager.ClearUser();
 		KotodamaDataManager.ClearMst();
@@ -33,7 +36,7 @@ public class StartTests
 	}
 
 	/// <summary>frames until done (the command, if any, is given every 50 frames)</summary>
-	static void Until(Func<bool> done, string command = null)
+	internal static void Until(Func<bool> done, string command = null)
 	{
 		for (int i = 0; i < 20000 && !done(); i++) {
 			if (command != null && i % 50 == 0) Device.Run(command);
@@ -43,18 +46,18 @@ public class StartTests
 		Assert.True(done(), "timed out in " + Scene + (command == null ? "" : " at " + command) + "\n" + Device.Run("look"));
 	}
 
-	static string Scene { get { return Application.loadedLevelName; } }
-	static void Do(params string[] commands) { foreach (string c in commands) Device.Run(c); }
+	internal static string Scene { get { return Application.loadedLevelName; } }
+	internal static void Do(params string[] commands) { foreach (string c in commands) Device.Run(c); }
 	/// <summary>the sign-up step shown, once its animation is over</summary>
 	static CreateUserMain.CreateStep Step
 	{
 		get { return UnityEngine.Object.FindObjectOfType<CreateUserGameObject>().IsActive ? CreateUserMain.CreateStep.None : UnityEngine.Object.FindObjectOfType<CreateUserMain>().nowStep; }
 	}
-	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
-	static string NewDir() { return Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N")); }
+	internal static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+	internal static string NewDir() { return Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N")); }
 
 	/// <summary>first start up to the name step: master data fetched, terms accepted</summary>
-	static void ToCreateUser(string dir)
+	internal static void ToCreateUser(string dir)
 	{
 		Boot(dir);
 		Until(() => UnityEngine.Object.FindObjectOfType<WebViewObject>() != null);
@@ -70,7 +73,7 @@ public class StartTests
 	}
 
 	/// <summary>a new user: named, idol 2 chosen, registered, first download, title, home</summary>
-	static void NewUser(string dir, string office)
+	internal static void NewUser(string dir, string office)
 	{
 		ToCreateUser(dir);
 		Name("ひな", office);
@@ -86,7 +89,7 @@ public class StartTests
 		Until(() => Scene == "home", "tap homeButton");
 	}
 
-	static string Office() { return "事務所" + Guid.NewGuid().ToString("N").Substring(0, 8); }
+	internal static string Office() { return "事務所" + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
 	[Fact]
 	public void NewUserReachesHome()
