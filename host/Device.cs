@@ -1,4 +1,4 @@
-// Plays the engine's part: the device. Commands, one a line: tap NAME, type NAME TEXT, wait N, look, quit.
+// Plays the engine's part: the device. Commands, one a line: tap NAME, type NAME TEXT (NAME guiN: the N-th GUI text field), wait N, look, quit.
 // look shows the loaded scenes, the active labels and inputs (name: text), the web view's page and the GUI texts.
 using System.Linq;
 using System.Text;
@@ -26,6 +26,7 @@ public static class Device
 			return "";
 		case "type":
 			GameObject input = Find(w[1]);
+			if (input == null && w[1].StartsWith("gui") && int.TryParse(w[1].Substring(3), out int field)) { EngineLoop.TypeGui(field, w.Length > 2 ? w[2] : ""); return ""; }
 			if (input == null) return "no " + w[1] + "\n";
 			UICamera.Type(input, w.Length > 2 ? w[2] : "");
 			return "";
@@ -36,15 +37,21 @@ public static class Device
 		return "? tap NAME | type NAME TEXT | wait N | look | quit\n";
 	}
 
-	/// <summary>the active object of that name (or path), else the button holding a label showing that text</summary>
+	/// <summary>the active object of that name (or path), else the button holding a label showing that text (a label on a button first)</summary>
 	static GameObject Find(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		if (go != null) return go;
-		UILabel label = Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.text == name);
-		for (Transform t = label?.transform; t != null; t = t.parent)
+		UILabel[] labels = Object.FindObjectsOfType<UILabel>().Where(l => l.text == name).ToArray();
+		return labels.Select(Button).FirstOrDefault(b => b != null) ?? labels.FirstOrDefault()?.gameObject;
+	}
+
+	/// <summary>the object holding the button the label is on, if any</summary>
+	static GameObject Button(UILabel label)
+	{
+		for (Transform t = label.transform; t != null; t = t.parent)
 			if (t.GetComponentsInChildren<UIButton>().Any(b => b.transform == t)) return t.gameObject;
-		return label?.gameObject;
+		return null;
 	}
 
 	static string Look()
@@ -53,7 +60,7 @@ public static class Device
 		foreach (UILabel l in Object.FindObjectsOfType<UILabel>()) if (l.text != "") sb.Append(l.name + ": " + l.text.Replace("\n", " / ") + "\n");
 		foreach (UIInput i in Object.FindObjectsOfType<UIInput>()) sb.Append(i.name + ": " + i.value + "\n");
 		foreach (WebViewObject w in Object.FindObjectsOfType<WebViewObject>()) sb.Append("web: " + w.url + "\n");
-		foreach (string t in EngineLoop.GuiTexts) sb.Append("gui: " + t + "\n");
+		foreach (string t in EngineLoop.GuiTexts) sb.Append("gui: " + t.Replace("\n", " ") + "\n");
 		return sb.ToString();
 	}
 }

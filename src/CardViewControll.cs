@@ -277,12 +277,12 @@ public class CardViewControll : MonoBehaviour {
     //クリックしたタッチのデリゲートを切り替え
     void Update() {
         // While the sort window changes state, only the grid animation is handled: it slides out
-        // on close if the list will change, and a rebuild is queued when it opens.
+        // on close if the list will change, and a rebuild is queued once it has closed.
         if (SortFilterScript && SortFilterScript.WindowStateChangeTrg) {
             if (SortFilterScript.windowState == WindowController.WindowState.ClosePlay)
                 if (!ListUpdateCheck(SortFilterScript.csfSetting.GetCardList()))
                     ScrViewContrll.ItemOut();
-            if (SortFilterScript.windowState == WindowController.WindowState.Open)
+            if (SortFilterScript.windowState == WindowController.WindowState.None)
                 ListUpdate();
             return;
         } else {

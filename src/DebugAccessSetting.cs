@@ -43,6 +43,8 @@ public class DebugAccessSetting : MonoBehaviour
 	void Awake()
 	{
 		DebugAccessSetting.IsActive = true;
+		// 接続先と環境がもう保存されていれば選んだものとして数える (End で確かめるだけで進める)
+		if (KotodamaFileManager.fileExists("data", "domain") && KotodamaFileManager.fileExists("data", "env")) AccessTarget = AccessDB = true;
 	}
 
 	void OnDestroy()

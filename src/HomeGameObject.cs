@@ -2,7 +2,7 @@ using UnityEngine;
 using Kotodama;
 
 /// <summary>
-/// ホーム画面: 「その他」メニューの開閉ボタン、BGM、ホームのチュートリアルウィンドウ
+/// ホーム画面: 「その他」メニューの開閉ボタン、BGM、ホームのチュートリアルウィンドウ、定期通信 (ログインボーナス)
 /// </summary>
 public class HomeGameObject : MonoBehaviour
 {
@@ -26,6 +26,14 @@ public class HomeGameObject : MonoBehaviour
 	{
 		KotodamaSound.PlayBGM(KotodamaSound.BgmList.BGM0001);
 		KotodamaCommon.uiTutorial.SceneStepOpen(GameSceneStep.HomeTop);
+		// 定期通信: 今日のログインボーナスを預かり、チュートリアル中でなければログインボーナス画面へ (チュートリアル中は終了時に TutorialSystem が呼ぶ)
+		HomeHttpAccessor.home_Regular((HttpRecvData_home_Regular recv) => {
+			if (this == null) return 0;	// もうホームを離れている
+			GameMain.instance.toLoginBonus.Clear();
+			GameMain.instance.toLoginBonus.SetLoginBonus(recv);
+			if (TutorialSystem.LoginBonusCheck) GameMain.instance.CallSceneLoginBonus();
+			return 0;
+		});
 	}
 
 	void OtherOpen()

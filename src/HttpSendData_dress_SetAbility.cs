@@ -4,5 +4,5 @@
 public class HttpSendData_dress_SetAbility : HttpSendDataBase
 {
 	public int dressId;
-	public System.Collections.Generic.List<int> abilityIdArr;
+	public System.Collections.Generic.List<int> serifIdArr;	// 素材にするカード
 }

@@ -121,9 +121,11 @@ public static class KotodamaHttpAccessor
 	{
 		Post(new HttpSendData_dress_ChangeDress { no = no, dressIdArr = dress_id_arr, defNo = def_no }, onFinish);
 	}
-	public static void dress_SetAbility(int dress_id, List<int> ability_id_arr, Func<HttpRecvData_dress_SetAbility, int> onFinish)
+	// 素材のカードは無くなる
+	public static void dress_SetAbility(int dress_id, List<int> serif_id_arr, Func<HttpRecvData_dress_SetAbility, int> onFinish)
 	{
-		Post(new HttpSendData_dress_SetAbility { dressId = dress_id, abilityIdArr = ability_id_arr }, onFinish);
+		Post(new HttpSendData_dress_SetAbility { dressId = dress_id, serifIdArr = serif_id_arr }, onFinish,
+			r => KotodamaDataManager.getUser<u_Serif>().RemoveAll(p => serif_id_arr.Contains(p.serifId)));
 	}
 	public static void dress_DeleteAbility(int dress_id, int ability_id, Func<HttpRecvData_dress_DeleteAbility, int> onFinish)
 	{

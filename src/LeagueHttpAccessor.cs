@@ -103,7 +103,7 @@ public static class LeagueHttpAccessor {
 		if(!forEvent) {
 			// ノーマル
 			m_League m_league = KotodamaDataManager.getMst<m_League>()[0];
-			if( (rankingTimeNormal + m_league.rankingInterval + rankingCalcSec) <= KotodamaDataManager.nowTime ) {
+			if( u_leagueRankingNormalTopMinUserDataSetArr == null || (rankingTimeNormal + m_league.rankingInterval + rankingCalcSec) <= KotodamaDataManager.nowTime ) {
 				onFinish_league_RankingFunc = onFinish;
 				KotodamaHttpAccessor.league_Ranking(forEvent ,onFinish_league_Ranking);
 				return ;
@@ -111,7 +111,7 @@ public static class LeagueHttpAccessor {
 		}
 		else {
 			// イベント
-			if( (rankingTimeEvent + m_leagueEvent.rankingInterval + rankingCalcSec) <= KotodamaDataManager.nowTime ) {
+			if( u_leagueRankingEventTopMinUserDataSetArr == null || (rankingTimeEvent + m_leagueEvent.rankingInterval + rankingCalcSec) <= KotodamaDataManager.nowTime ) {
 				onFinish_league_RankingFunc = onFinish;
 				KotodamaHttpAccessor.league_Ranking(forEvent, onFinish_league_Ranking);
 				return ;

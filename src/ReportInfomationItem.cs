@@ -228,7 +228,7 @@ public class ReportInfomationItem : MonoBehaviour {
 	            break;
 	        default: break;
 	    }
-	    return labelText.GetTextString();
+	    return labelText.GetComponent<UILabel>().text;
 	}
 
 	void Start () {

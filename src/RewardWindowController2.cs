@@ -561,9 +561,9 @@ public class RewardWindowController2 : AnimatorPlayController
                     else
                     {
                         num = baseSerifList.IndexOf(sameSerif);
-                        sameSerif.lv = wsprize.uSerif.upLv;
+                        sameSerif.lv -= wsprize.uSerif.upLv;
                         baseSerifList[num] = sameSerif;
-                        _workPrizeList[sameSerif.getNum].baseSerif = baseSerifList[num];
+                        _workPrizeList.Find(p => p != wsprize && p.rewardKindI <= (int)RewardKind.CardLevelUp && p.uSerif.serifId == sameSerif.serifId).baseSerif = baseSerifList[num];
                         _workPrizeList.Remove(wsprize);
                     }
                     break;

@@ -128,7 +128,7 @@ public class RoomStatus : SceneChildControll {
     /// Refreshes after the allocation window closes so the new values and remaining points show.
     /// </summary>
     void PointWindowCtrlState( WindowController.WindowState state ) {
-        if( state == WindowController.WindowState.Close ) {
+        if( state == WindowController.WindowState.None ) {
             UpdateSceneDisp();
         }
     }

@@ -86,7 +86,11 @@ static class Handlers
 		return new HttpRecvData_data_GetMstData { mstList = Program.MstList(), mstTime = Program.MstTime };
 	}
 	public static HttpRecvData_data_GetNowTime data_GetNowTime(Player p, HttpSendDataBase q) { return new HttpRecvData_data_GetNowTime(); }
-	public static HttpRecvData_data_GetUserData data_GetUserData(Player p, HttpSendData_data_GetUserData q) { return new HttpRecvData_data_GetUserData(); }
+	public static HttpRecvData_data_GetUserData data_GetUserData(Player p, HttpSendData_data_GetUserData q)
+	{
+		// リーグの対戦相手の候補 (league_EnemyList と同じ)
+		return new HttpRecvData_data_GetUserData { u_leagueEnemyMinUserDataSetArr = league_EnemyList(p, null).u_leagueEnemyMinUserDataSetArr };
+	}
 	public static HttpRecvData_data_UpdateTutoProgress data_UpdateTutoProgress(Player p, HttpSendData_data_UpdateTutoProgress q) { return new HttpRecvData_data_UpdateTutoProgress(); }
 	public static HttpRecvData_data_GetEnemyData data_GetEnemyData(Player p, HttpSendData_data_GetEnemyData q)
 	{
@@ -154,14 +158,29 @@ static class Handlers
 		if (ua == null) p.d.u_abilityArr.Add(ua = new u_Ability { dressId = dress_id, abilityId = ability_id });
 		return ua;
 	}
+	static readonly Random rnd = new Random();
+	/// <summary>率 (重み) で選んだ番号</summary>
+	static int Pick(IList<int> rates)
+	{
+		int r = rnd.Next(rates.Sum()), i = 0;
+		while (r >= rates[i]) r -= rates[i++];
+		return i;
+	}
+	/// <summary>素材のカード (同じレア) のレベル合計で m_AbilityGeneRate を引き、クリスタルを取り、率でグループ (abilityRank) とアビリティを選んで付ける。カードは無くなる</summary>
 	public static HttpRecvData_dress_SetAbility dress_SetAbility(Player p, HttpSendData_dress_SetAbility q)
 	{
-		foreach (int id in q.abilityIdArr) {
-			u_Ability ua = Ability(p, q.dressId, id);
-			ua.regTime = Now;
-			ua.delTime = 0;
-		}
-		return new HttpRecvData_dress_SetAbility();
+		List<u_Serif> cards = p.d.u_serifArr.FindAll(x => q.serifIdArr.Contains(x.serifId));
+		int rarity = cards.Count == 0 ? 0 : Mst<m_Serif>().Find(x => x.id == cards[0].serifId).rarity, lv = cards.Sum(x => x.lv);
+		m_AbilityGeneRate g = Mst<m_AbilityGeneRate>().Find(x => x.rarity == rarity && x.lvSumFrom <= lv && lv < x.lvSumTo);
+		if (g == null || !p.Pay((int)KotodamaIconKind.IconKind.Crystal, g.crystal)) return Check(new HttpRecvData_dress_SetAbility(), false);
+		int rank = Pick(new[] { g.rate1, g.rate2, g.rate3, g.rate4 });
+		int no = new[] { g.abilityRateNo1, g.abilityRateNo2, g.abilityRateNo3, g.abilityRateNo4 }[rank];
+		List<m_AbilityRate> ar = Mst<m_AbilityRate>().FindAll(x => x.no == no);
+		u_Ability ua = Ability(p, q.dressId, ar[Pick(ar.Select(x => x.rate).ToList())].abilityId);
+		ua.regTime = Now;
+		ua.delTime = 0;
+		p.d.u_serifArr.RemoveAll(x => q.serifIdArr.Contains(x.serifId));
+		return new HttpRecvData_dress_SetAbility { abilityRank = rank + 1 };
 	}
 	public static HttpRecvData_dress_DeleteAbility dress_DeleteAbility(Player p, HttpSendData_dress_DeleteAbility q)
 	{
@@ -416,12 +435,18 @@ static class Handlers
 	#endregion
 
 	#region serial
-	/// <summary>シリアルコード (data/server.json) を使う: 知らないコードは SerialNotExist、使ったコードは SerialUsed</summary>
+	/// <summary>
+	/// シリアルコード (data/server.json) を使う: 止めたコードは SerialBlocking、知らないコードは SerialNotExist、使ったコードは SerialUsed、
+	/// 同じキャンペーン (m_SerialCate) を別のコードで使っていれば SerialDuplicate
+	/// </summary>
 	public static HttpRecvData_serial_Use serial_Use(Player p, HttpSendData_serial_Use q)
 	{
 		int cate;
+		if (ServerConf.conf.blockedSerialCodes.Contains(q.serialCode)) return Check(new HttpRecvData_serial_Use(), false, RCode.SerialBlocking);
 		if (!ServerConf.conf.serialCodes.TryGetValue(q.serialCode ?? "", out cate)) return Check(new HttpRecvData_serial_Use(), false, RCode.SerialNotExist);
-		if (!p.serials.Add(q.serialCode)) return Check(new HttpRecvData_serial_Use { serialCateId = cate }, false, RCode.SerialUsed);
+		if (p.serials.Contains(q.serialCode)) return Check(new HttpRecvData_serial_Use { serialCateId = cate }, false, RCode.SerialUsed);
+		if (p.d.u_serialCodeArr.Exists(x => x.serialCateId == cate)) return Check(new HttpRecvData_serial_Use { serialCateId = cate }, false, RCode.SerialDuplicate);
+		p.serials.Add(q.serialCode);
 		u_SerialCode sc = new u_SerialCode { serialCateId = cate, regTime = Now };
 		p.d.u_serialCodeArr.Add(sc);
 		return new HttpRecvData_serial_Use { serialCateId = cate, u_serialCode = sc };
@@ -455,7 +480,7 @@ static class Handlers
 	#endregion
 
 	#region shop
-	/// <summary>販売期間外・売り切れ (日・月・生涯の購入数)・残高不足は断る。代金を取り、賞品セットを渡し、購入数を数える</summary>
+	/// <summary>販売期間外・売り切れ (日・月・生涯の購入数)・アイテムの所持数上限・残高不足は断る。代金を取り、賞品セットを渡し、購入数を数える</summary>
 	public static HttpRecvData_shop_Buy shop_Buy(Player p, HttpSendData_shop_Buy q)
 	{
 		m_ShopLineup ml = Mst<m_ShopLineup>().Find(x => x.id == q.shopLineupId);
@@ -474,6 +499,8 @@ static class Handlers
 			if (bn.num >= max[i]) return Check(r, false);
 			nums.Add(bn);
 		}
+		int cap = Mst<m_GeneralSetting>()[0].maxItemNum;
+		if (Player.PrizeSet(ml.prizeSetId).Any(mp => mp.kind == (int)KotodamaIconKind.IconKind.Item && (p.d.u_itemArr.Find(x => x.itemId == mp.prm1)?.num ?? 0) + mp.prm2 > cap)) return Check(r, false);
 		if (!p.Pay(ml.resourceKind, ml.resourceVol)) return Check(r, false);
 		foreach (u_ShopBuyNum bn in nums) bn.num++;
 		us.latestTime = Now;

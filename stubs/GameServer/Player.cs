@@ -11,8 +11,12 @@ class ServerConf
 {
 	public int newUserPrizeSet;		// 登録時に渡す m_PrizeSet.no
 	public int newUserPresentSet;	// 登録時にプレゼントボックスへ入れる m_PrizeSet.no
+	public int newUserReportSet;	// 登録時にレポートへ入れる m_PrizeSet.no
+	public int newUserTutoProgress;	// 登録時のチュートリアル進行 (m_GeneralSetting.tutoEndProgNo なら案内の済んだユーザ)
 	public int friendMax;
+	public int newCharaStatusPoint;	// 新しいキャラが割り振れるステータスポイント
 	public Dictionary<string, int> serialCodes;	// シリアルコード -> m_SerialCate.id
+	public List<string> blockedSerialCodes;	// 止めたシリアルコード
 	public static readonly ServerConf conf = JsonMapper.ToObject<ServerConf>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "server.json")));
 }
 
@@ -36,7 +40,7 @@ class Player
 		foreach (FieldInfo f in typeof(HttpRecvData_data_GetUserData).GetFields()) {
 			if (f.Name.StartsWith("u_") || f.Name.StartsWith("s_")) f.SetValue(d, Activator.CreateInstance(f.FieldType));
 		}
-		d.u_user = new u_User { id = 1000 + byId.Count, name = name, productionName = production_name, introduction = "", charaId = chara_id, scheduleLimit = 1,
+		d.u_user = new u_User { id = 1000 + byId.Count, name = name, productionName = production_name, introduction = "", charaId = chara_id, scheduleLimit = 1, tutoProgress = ServerConf.conf.newUserTutoProgress,
 			ky = Guid.NewGuid().ToString("N"), iv = Guid.NewGuid().ToString("N"), regTime = Program.Now };
 		d.u_invite.code = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
 		d.u_friend.numMax = ServerConf.conf.friendMax;
@@ -45,9 +49,12 @@ class Player
 		byId[user.id] = this;
 		AddChara(chara_id);
 		GiveSet(ServerConf.conf.newUserPrizeSet);
-		foreach (m_Prize mp in PrizeSet(ServerConf.conf.newUserPresentSet)) {
-			d.u_prizeArr.Add(new u_Prize { prizeExist = true, id = NewId, cate = (int)u_Prize.Cate.Present, kind = mp.kind, prm1 = mp.prm1, prm2 = mp.prm2,
-				state = (int)u_Prize.State.Registerd, regTime = Program.Now });
+		// プレゼントボックス (理由1: 登録のお祝い) とレポート (理由2)
+		foreach (u_Prize.Cate cate in new[] { u_Prize.Cate.Present, u_Prize.Cate.Report }) {
+			foreach (m_Prize mp in PrizeSet(cate == u_Prize.Cate.Present ? ServerConf.conf.newUserPresentSet : ServerConf.conf.newUserReportSet)) {
+				d.u_prizeArr.Add(new u_Prize { prizeExist = true, id = NewId, cate = (int)cate, kind = mp.kind, prm1 = mp.prm1, prm2 = mp.prm2,
+					prizeCauseId = cate == u_Prize.Cate.Present ? 1 : 2, state = (int)u_Prize.State.Registerd, regTime = Program.Now });
+			}
 		}
 	}
 
@@ -60,8 +67,11 @@ class Player
 	{
 		m_Chara mc = Program.Mst<m_Chara>().Find(c => c.id == chara_id);
 		u_Chara uc = new u_Chara { charaId = chara_id, lv = 1, relashipLv = 1, maxStamina = Program.Mst<m_CharaLv>().Find(l => l.id == 1).maxStamina,
-			staminaMaxTime = Program.Now, bpMaxTime = Program.Now, pvpBpMaxTime = Program.Now, regTime = Program.Now, lastPlayTime = Program.Now };
+			staminaMaxTime = Program.Now, bpMaxTime = Program.Now, pvpBpMaxTime = Program.Now, regTime = Program.Now, lastPlayTime = Program.Now,
+			statusPoint = ServerConf.conf.newCharaStatusPoint };
 		d.u_charaArr.Add(uc);
+		// 前提の無いストーリーは最初から未読で並ぶ
+		d.u_storyArr.AddRange(Program.Mst<m_Story>().Where(s => s.charaId == chara_id && s.needStoryId == 0).Select(s => new u_Story { storyId = s.id, showableTime = Program.Now, readableTime = Program.Now }));
 		m_Coordi co = Program.Mst<m_Coordi>().Find(c => c.id == mc.coordiId);
 		foreach (FieldInfo f in typeof(m_Coordi).GetFields().Where(f => f.Name.EndsWith("DressId") && (int)f.GetValue(co) != 0)) {
 			Give((int)KotodamaIconKind.IconKind.Dress, (int)f.GetValue(co), 0);
@@ -69,6 +79,8 @@ class Player
 		string[] deck = Program.Mst<m_Deck>().Find(x => x.id == mc.deckId).serifDeck.Split(';');
 		for (int i = 0; i + 1 < deck.Length; i += 2) {
 			Give((int)KotodamaIconKind.IconKind.Serif, int.Parse(deck[i]), int.Parse(deck[i + 1]));
+			// 初期デッキはどのデッキ番号にも保存済み
+			for (int no = 1; no <= gs.deckNum; no++) d.u_deckArr.Add(new u_Deck { charaId = chara_id, no = no, serifId = int.Parse(deck[i]) });
 		}
 		return uc;
 	}

@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public string text = "";
+	[SerializeField] string mText = "";
+	/// <summary>null is kept as "" (as NGUI does)</summary>
+	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public Color effectColor = Color.black;
 }

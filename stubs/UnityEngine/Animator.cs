@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Animator with stored parameters and a controller that plays no clips.
 // Every state is at its end (normalizedTime 1). A parameter change moves layer 0 to a new state for that frame
-// and the next, then back to "Base Layer.Wait". Layer 1 tours the tags the game hashes, one a frame, so tag waits end.
+// and the next two (so a change made between frames is seen in two frames), then back to "Base Layer.Wait" (tagged "Wait"). Layer 1 tours the tags the game hashes, one a frame, so tag waits end.
 using System;
 using System.Collections.Generic;
 
@@ -18,7 +18,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		static readonly List<int> hashed = new List<int>();
-		static readonly int wait = Hash("Base Layer.Wait"), sub = Hash("Sub Layer.Wait");
+		static readonly int wait = Hash("Base Layer.Wait"), sub = Hash("Sub Layer.Wait"), waitTag = Hash("Wait");
 		[NonSerialized] Dictionary<string, object> parameters = new Dictionary<string, object>();
 		[NonSerialized] int changes, changeFrame = -10;
 		public float speed = 1f;
@@ -42,8 +42,8 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			if (layerIndex > 0) return new AnimatorStateInfo { fullPathHash = sub, tagHash = hashed.Count == 0 ? 0 : hashed[Time.frameCount % hashed.Count], normalizedTime = 1f };
-			bool played = Time.frameCount <= changeFrame + 1;
-			return new AnimatorStateInfo { fullPathHash = played ? Hash("Base Layer.State" + changes) : wait, normalizedTime = 1f };
+			bool played = Time.frameCount <= changeFrame + 2;
+			return new AnimatorStateInfo { fullPathHash = played ? Hash("Base Layer.State" + changes) : wait, tagHash = played ? 0 : waitTag, normalizedTime = 1f };
 		}
 
 		void Set(string name, object value)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the runner API (scene table, frame loop, quit flag) that host/ and the tests call.
-// GUI: EngineLoop.PressGui(text) queues a press that the next GUI.Button showing that text returns once;
+// GUI: EngineLoop.PressGui(text) queues a press that the next GUI.Button showing that text (a line break may be given as a space) returns once;
+// EngineLoop.TypeGui(n, text) gives the n-th GUI.TextField of the next frame that text;
 // EngineLoop.GuiTexts lists the texts GUI.Button/Label/Box showed in the last frame.
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,8 @@ namespace UnityEngine
 		static bool quitCalled;
 		internal static string resources;
 		internal static readonly List<string> pressed = new List<string>();
+		internal static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
+		internal static int fields;
 		internal static List<string> shown = new List<string>();
 
 		public static float FixedDelta;
@@ -27,11 +30,13 @@ namespace UnityEngine
 		public static string[] LoadedScenes { get { return loaded.ToArray(); } }
 		public static IReadOnlyList<string> GuiTexts { get; private set; } = new string[0];
 		public static void PressGui(string text) { pressed.Add(text); }
+		/// <summary>text for the n-th GUI.TextField of the next frame (1 = the first drawn)</summary>
+		public static void TypeGui(int field, string text) { typed[field] = text; }
 
 		public static void Reset(string dataFolder, string resourcesFolder = null)
 		{
 			Engine.Clear();
-			scenes.Clear(); loads.Clear(); loaded.Clear(); pressed.Clear(); shown.Clear();
+			scenes.Clear(); loads.Clear(); loaded.Clear(); pressed.Clear(); shown.Clear(); typed.Clear();
 			GuiTexts = new string[0];
 			quit = quitCalled = false;
 			Application.persistentDataPath = dataFolder;
@@ -105,6 +110,7 @@ namespace UnityEngine
 			foreach (Coroutine co in Engine.routines.ToList()) if (Engine.Ready(co)) Engine.Step(co);
 			Each("LateUpdate");
 			shown = new List<string>();
+			fields = 0;
 			Each("OnGUI");
 			GuiTexts = shown;
 			foreach (Coroutine co in Engine.routines.ToList()) if (!co.done && co.endOfFrame) Engine.Step(co);
