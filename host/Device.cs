@@ -1,5 +1,7 @@
-// Plays the engine's part: the device. Commands, one a line: tap NAME, type NAME TEXT (NAME guiN: the N-th GUI text field), wait N, look, quit.
+// Plays the engine's part: the device. Commands, one a line: tap NAME, type NAME TEXT (NAME guiN: the N-th GUI text field), wait N, look, quit,
+// drag NAME DX DY (pressed, moved over 6 frames, lifted), touch NAME [N] (a finger on the 3D model's collider NAME, rubbed side to side N times, lifted).
 // look shows the loaded scenes, the active labels and inputs (name: text), the web view's page and the GUI texts.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -30,18 +32,43 @@ public static class Device
 			if (input == null) return "no " + w[1] + "\n";
 			UICamera.Type(input, w.Length > 2 ? w[2] : "");
 			return "";
+		case "drag":
+			GameObject held = Find(w[1]);
+			if (held == null) return "no " + w[1] + "\n";
+			string[] by = w[2].Split(' ');
+			Finger(held, Enumerable.Repeat(new Vector3(float.Parse(by[0]), float.Parse(by[1])) / 6, 6));
+			return "";
+		case "touch":
+			// rays hit the collider while the finger is on it (Physics.touched); a rub goes right, back, left, back over half the screen
+			if ((Physics.touched = Find(w[1])) == null) return "no " + w[1] + "\n";
+			float half = Screen.width / 2f;
+			Finger(null, Enumerable.Repeat(new[] { half, -half, -half, half }, w.Length > 2 ? int.Parse(w[2]) : 0).SelectMany(x => x).Select(x => new Vector3(x, 0)));
+			Physics.touched = null;
+			return "";
 		case "wait": Waiting = int.Parse(w[1]); return "";
 		case "quit": Application.Quit(); return "";
 		case "look": return Look();
 		}
-		return "? tap NAME | type NAME TEXT | wait N | look | quit\n";
+		return "? tap NAME | type NAME TEXT | drag NAME DX DY | touch NAME [N] | wait N | look | quit\n";
 	}
 
-	/// <summary>the active object of that name (or path), else the button holding a label showing that text (a label on a button first)</summary>
+	/// <summary>a finger put down on go (null: on no widget) at the screen's centre, moved by each step a frame, then lifted</summary>
+	static void Finger(GameObject go, IEnumerable<Vector3> steps)
+	{
+		Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f);
+		UICamera.Press(go, true);
+		foreach (Vector3 step in steps) { Frame(); Input.mousePosition += step; }
+		Frame();
+		UICamera.Press(go, false);
+		Frame();
+	}
+
+	/// <summary>the active object of that name (or path; under a blank model a path gives its blank child), else the button holding a label showing that text (a label on a button first)</summary>
 	static GameObject Find(string name)
 	{
-		GameObject go = GameObject.Find(name);
-		if (go != null) return go;
+		int slash = name.IndexOf('/');
+		GameObject go = GameObject.Find(name) ?? (slash > 0 ? GameObject.Find(name.Substring(0, slash))?.transform.Find(name.Substring(slash + 1))?.gameObject : null);
+		if (go != null && go.activeInHierarchy) return go;
 		UILabel[] labels = Object.FindObjectsOfType<UILabel>().Where(l => l.text == name).ToArray();
 		return labels.Select(Button).FirstOrDefault(b => b != null) ?? labels.FirstOrDefault()?.gameObject;
 	}

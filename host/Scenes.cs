@@ -128,6 +128,7 @@ public static class Scenes
 		});
 		Add(GameScene.room, () => {
 			CardModelView view = Root<CardModelView>();
+			view.camera3DObj = Child<Camera>(view, "camera3DObj").gameObject;	// the 3D camera: touches on the idol are rays from it
 			RoomCardList cards = Root<RoomCardList>();
 			NoSortFilter(cards.cvCtrl = Child<CardViewControll>(cards, "cvCtrl"));
 			cards.oddsWindowList = Items<RoomDressAbilityListWindow>(cards, "oddsWindow", 4);
@@ -151,6 +152,7 @@ public static class Scenes
 			costume.dressSetWindowCtrl = costume.dressSetWindow.gameObject.AddComponent<WindowController>();
 			RoomPreview preview = Root<RoomPreview>();
 			preview.cdModelView = view; Last.gameObject.AddComponent<CaptureScreenShot>();
+			afterFill.Add(() => view.InitReactionText(preview.ReactionText.GetComponent<KotodamaReactionText>()));	// the idol's reaction lines
 			RoomProfile profile = Root<RoomProfile>(); Root<CameraController>();
 			info.deleteBtnList = Items<UIButton>(info, "btnDel", 5);
 			// プロフィールは名前・誕生日・紹介 (キャラの文言の 1～3)
@@ -254,6 +256,7 @@ public static class Scenes
 		up.beforeLabelList = Items<UiLabelTextId>(up, "before", 6);
 		up.afterLabelList = Items<UiLabelTextId>(up, "after", 6);
 		(w.rType = Child<RewardType>(w, "rType")).typeGaugeList = Items<TypeGauge>(w.rType, "typeGauge", 8);
+		foreach (TypeGauge tg in w.rType.typeGaugeList) tg.gaugeColor = new List<Color> { Color.white, Color.white };	// 今の値と上がった後の色
 		afterFill.Add(() => Num(new[] { w.rItem.numLabel, w.rCardUp.beforeLabel, w.rCardUp.afterLabel, w.rCardBreak.beforeLabel, w.rCardBreak.afterLabel, w.rDressUp.beforeLabel,
 			w.rDressUp.afterLabel, w.rExpUp.levelLabel, w.rExpUp.fanLabel, w.rRelaship.levelBeforeLabel, w.rRelaship.levelAfterLabel }.Concat(up.beforeLabelList).Concat(up.afterLabelList).ToArray()));
 		return w;

@@ -7,8 +7,8 @@ public static class AuditionCalc
 {
 	const int TEXT_ID_DIFFICULTY = 50000040;	// +難易度
 	const int TEXT_ID_JUDGE_KIND = 50000050;	// +ジャッジ種類（@param1@ = judgePrm）
-	const int TEXT_ID_RANK_SCORE = 50000060;	// @param1@ = 目標スコア
-	const int TEXT_ID_RANK_CHAIN = 50000061;	// @param1@ = 目標チェイン
+	const int TEXT_ID_RANK_SCORE = 50000031;	// @param1@ = 目標スコア
+	const int TEXT_ID_RANK_CHAIN = 50000032;	// @param1@ = 目標チェイン
 	const int TEXT_ID_CHALLENGE = 50000070;		// +チャレンジ種類（@param1@ @param2@）
 
 	//  対戦相手のNPC（m_Chara.id）

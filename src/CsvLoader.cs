@@ -295,6 +295,8 @@ public class CsvLoader : MonoBehaviour
                         {
                             Debug.Log("Error:Idではない文字列が発生しました:" + splitStr[0]);
                         }
+                        // A row without a positive id is dropped, so rowList stays aligned with idList.
+                        if (idList.Count < rowList.Count) rowList.RemoveAt(rowList.Count - 1);
                     }
                 }
             }

@@ -388,10 +388,10 @@ public class ElnenoDebug : MonoBehaviour {
 
         string[] test_array = txt.Split(',');
 
-        // Expects at least nine comma-separated integers in the first text field; index 8 is
-        // passed twice, once as an int and once cast to BattleResult, and indices 9 and up are
-        // ignored. Fewer values throw IndexOutOfRangeException and no request is sent.
-        KotodamaHttpAccessor.audition_End(int.Parse(test_array[0]), "sample", int.Parse(test_array[1]), int.Parse(test_array[2]), int.Parse(test_array[3]), int.Parse(test_array[4]), int.Parse(test_array[5]), int.Parse(test_array[6]), int.Parse(test_array[7]), int.Parse(test_array[8]), (KotodamaSetting.BattleResult)int.Parse(test_array[8]), OnFinishaudition_end);
+        // Expects at least ten comma-separated integers in the first text field; index 9 is cast
+        // to BattleResult, and indices 10 and up are ignored. Fewer values throw
+        // IndexOutOfRangeException and no request is sent.
+        KotodamaHttpAccessor.audition_End(int.Parse(test_array[0]), "sample", int.Parse(test_array[1]), int.Parse(test_array[2]), int.Parse(test_array[3]), int.Parse(test_array[4]), int.Parse(test_array[5]), int.Parse(test_array[6]), int.Parse(test_array[7]), int.Parse(test_array[8]), (KotodamaSetting.BattleResult)int.Parse(test_array[9]), OnFinishaudition_end);
     }
     int OnFinishaudition_end(HttpRecvData_audition_End recvData) {
         Debug.Log(JsonMapper.ToJson(recvData));

@@ -141,7 +141,7 @@ public class LeagueGameObject : MonoBehaviour
 				// Both the Prize and Ranking steps read rankingData; opening them before any Top
 				// reply succeeded leaves it unset.
 				u_League u_league = KotodamaDataManager.getUser<u_League> ().FirstOrDefault ();
-				rankPrize.SetNormal(u_league.pointWeek1,rankingData.showRankingNormal);
+				rankPrize.SetNormal(u_league.pointW,rankingData.showRankingNormal);
 
 				// ヘルプをセット
 				helpBar.SetText (HelpTextId (401));
@@ -162,7 +162,7 @@ public class LeagueGameObject : MonoBehaviour
 				subTitleLabel.SetTextId (54010005);
 
 				u_League u_league = KotodamaDataManager.getUser<u_League> ().FirstOrDefault ();
-				rankRanking.SetNormal(u_league.pointWeek1,rankingData.showRankingNormal);
+				rankRanking.SetNormal(u_league.pointW,rankingData.showRankingNormal);
 
 				// ヘルプをセット
 				helpBar.SetText (HelpTextId (501));

@@ -142,6 +142,7 @@ public class ShopInfomation2 : MonoBehaviour
         Init();
 
         SetKindNum(_mShopLineup);
+        SetPrizeData(_mShopLineup);
 
         //賞品セットマスタの参照IDが一致するパラメータを配列に格納
         List<m_PrizeSet> mPrizeSet = KotodamaDataManager.getMst<m_PrizeSet>().FindAll(p => p.no == _mShopLineup.prizeSetId);
@@ -277,9 +278,8 @@ public class ShopInfomation2 : MonoBehaviour
 
         if (_mShopLineup.imgId <= 0) //アイコン設定されていない時
         {
-            // this.mPrize is used here, not the loop-local mPrize. It holds only what SetPrizeData
-            // set, and PurchaseInfomation never calls SetPrizeData, so it may be null or left from
-            // an earlier call.
+            // this.mPrize is used here, not the loop-local mPrize: the set's first prize, from
+            // SetPrizeData above.
             KotodamaPrizeData.SetPrizeIcon(itemIcon, this.mPrize);
         }
         else //アイテムマスタの参照IDと一致するアイコンを設定

@@ -74,9 +74,9 @@ namespace Kotodama
         public int nowRelashipExp { get { return totalRelashipExp - GetRelashipNextExp(relashipLv - 1); } } //現在の絆ポイント
         public int nextRelashipExp { get { return GetRelashipNextExp(relashipLv) - GetRelashipNextExp(relashipLv - 1); } } //次の絆ポイント
         /// <summary>
-        /// This is passed relashipLv, but the lookup in GetRelashipMaxLv searches m_CharaLv by id.
+        /// The bond cap comes from the m_CharaLv row of the character level, as in IsRelashipLvMax.
         /// </summary>
-        public int relashipMaxLv { get { return GetRelashipMaxLv(relashipLv); } } //最大絆レベル
+        public int relashipMaxLv { get { return GetRelashipMaxLv(charaLv); } } //最大絆レベル
 
         /// <summary>
         /// A missing master row returns 0, so differences near the ends of the table stay defined

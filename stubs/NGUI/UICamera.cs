@@ -1,4 +1,5 @@
 // Stands in for the NGUI kit: the event camera, with the touch and typing entry points the device stand-in uses.
+using System.Linq;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -6,14 +7,21 @@ public class UICamera : MonoBehaviour
 	// Where NGUI sends touches that hit no widget.
 	public static GameObject fallThrough;
 
-	// A finger pressed and lifted on go: OnPress(true), OnPress(false), then OnClick. A hidden object is not hit.
+	// A finger pressed and lifted on go: OnPress(true), OnPress(false), then OnClick. A hidden object, or one whose UIButton is disabled (its collider off), is not hit.
 	public static void Tap(GameObject go)
 	{
-		if (!go.activeInHierarchy)
+		if (!go.activeInHierarchy || go.GetComponentsInChildren<UIButton>().Any(b => b.gameObject == go && !b.isEnabled))
 			return;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A finger put down (or lifted) on go, or where no widget is (null: fallThrough): the mouse button follows it, then OnPress.
+	public static void Press(GameObject go, bool down)
+	{
+		Input.mouseHeld[0] = down;
+		(go ?? fallThrough).SendMessage("OnPress", down, SendMessageOptions.DontRequireReceiver);
 	}
 
 	// Text typed into the UIInput on go and submitted: its value is set (running onChange), then onSubmit runs.

@@ -193,7 +193,8 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
-			foreach (GameObject go in objects.ToList()) if (!go.dead && go.transform.parentT == null) DestroyNow(go);
+			// twice: an OnDestroy may make an object (a singleton's instance), and that goes too
+			for (int i = 0; i < 2; i++) foreach (GameObject go in objects.ToList()) if (!go.dead && go.transform.parentT == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); routines.Clear(); toDestroy.Clear(); timedDestroy.Clear(); pending.Clear();
 			hold = 0;
 		}

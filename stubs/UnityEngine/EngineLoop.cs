@@ -27,6 +27,8 @@ namespace UnityEngine
 
 		public static float FixedDelta;
 		public static bool QuitRequested { get { return quit; } }
+		/// <summary>an HTTP request (WWW) is under way: a runner that runs frames faster than real time may wait for it</summary>
+		public static bool Fetching { get { return WWW.fetching > 0; } }
 		public static string[] LoadedScenes { get { return loaded.ToArray(); } }
 		public static IReadOnlyList<string> GuiTexts { get; private set; } = new string[0];
 		public static void PressGui(string text) { pressed.Add(text); }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: physics queries (nothing to hit), legacy network view (no networking), audio (state only, no sound), UnityEngine.UI/Events.
+// Stand-in for the Unity engine: physics queries (no geometry: see the runner hook), legacy network view (no networking), audio (state only, no sound), UnityEngine.UI/Events.
+// Runner hook: while Physics.touched is set (a finger on a 3D model), every ray hits that object's collider; the collider fills the screen, so the hit normal is its point under Input.mousePosition.
 using System;
 
 namespace UnityEngine
@@ -17,8 +18,13 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// no collision geometry exists here, so a ray hits nothing
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
+		public static GameObject touched;
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			Vector3 p = (Input.mousePosition - new Vector3(Screen.width / 2f, Screen.height / 2f)) / (Screen.width / 2f);
+			hitInfo = new RaycastHit { collider = touched == null ? null : touched.GetComponent<Collider>(), normal = new Vector3(p.x, p.y, -Mathf.Sqrt(Math.Max(0f, 1 - p.x * p.x - p.y * p.y))) };
+			return hitInfo.collider != null;
+		}
 	}
 
 	public class AudioClip : Object

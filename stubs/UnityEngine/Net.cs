@@ -19,6 +19,7 @@ namespace UnityEngine
 	public class WWW : IDisposable, IWait
 	{
 		static readonly HttpClient client = new HttpClient();
+		internal static int fetching;	// requests under way (EngineLoop.Fetching)
 		byte[] data;
 		string err;
 		volatile bool done;
@@ -35,6 +36,7 @@ namespace UnityEngine
 			this.url = url;
 			isBundle = cacheFile != null;
 			if (cacheFile != null && File.Exists(cacheFile)) { data = File.ReadAllBytes(cacheFile); done = true; return; }
+			System.Threading.Interlocked.Increment(ref fetching);
 			Task.Run(async () =>
 			{
 				try
@@ -47,6 +49,7 @@ namespace UnityEngine
 				}
 				catch (Exception e) { err = e.Message; }
 				done = true;
+				System.Threading.Interlocked.Decrement(ref fetching);
 			});
 		}
 

@@ -171,9 +171,6 @@ public class CardTests
 		Do("tap VoicePlayBtn");
 		Frames(1);
 		Assert.True(body.GetBool("MT00006_00_trg"));
-		view.ReactionSet(100);
-		Frames(1);
-		Assert.True(body.GetBool("MT00001_00_trg"));
 		// 同じ部位を3回続けてつつくと特殊反応、なでると感情が上がり連続は途切れる
 		TouchFeelingStatus touch = new TouchFeelingStatus();
 		for (int i = 0; i < 3; i++) touch.SetTouch(2);
@@ -183,8 +180,6 @@ public class CardTests
 		touch.SetStroke(2);
 		touch.SetTouch(2);
 		Assert.Equal(2000, touch.GetLastTouchAction().id);
-		view.ReactionSet(touch.GetLastTouchAction().reactionId);
-		Frames(1);
 		Do("tap CancelBtn");
 		Until(() => !CardModelMain.IsSceneDisp && One<CardModelMain>() == null);
 		Until(() => One<CardGeneralCardList>().cvCtrl.ScrViewContrll.gameObject.activeSelf);
@@ -194,15 +189,6 @@ public class CardTests
 	static List<string> Models(CardModelView view)
 	{
 		return view.GetModelBornObject(KotodamaModel.ModelBornList.Base).transform.parent.Cast<Transform>().Select(t => t.name).ToList();
-	}
-
-	/// <summary>drags the step-2 icon right until it drops (RoomComponentIcon: press, move over 128, release)</summary>
-	static void Drag(RoomComponentIcon icon)
-	{
-		Input.mousePosition = Vector3.zero;
-		icon.gameObject.SendMessage("OnPress", true);
-		Input.mousePosition = new Vector3(300, 0, 0);
-		icon.gameObject.SendMessage("OnPress", false);
 	}
 
 	[Fact]
@@ -215,7 +201,7 @@ public class CardTests
 		Assert.Contains("CH02_MDL01_00001(Clone)", Models(view));
 		// 髪型の0番 (とどめ札の衣装) を着る
 		Until(() => One<RoomCostumeChange>().Step2ScrView.ItemList.Count == 3, "tap 髪型");
-		Drag(One<RoomCostumeChange>().Step2ScrView.ItemList[0].GetComponent<RoomComponentIcon>());
+		Do("drag とどめ札の衣装 300 0");
 		Until(() => !view.IsLoading && Models(view).Contains("CH02_MDL01_00002(Clone)") && !Models(view).Contains("CH02_MDL01_00001(Clone)"));
 		Assert.Equal(201, KotodamaCommon.myDressSetList.NowDressSet.GetDress(DressBase.DressCategory.Hair).DressId);
 		Do("tap SaveBtn");
@@ -283,6 +269,15 @@ public class CardTests
 		Frames(2);
 		Do("tap BgOpenBtn", "tap 事務所", "tap BgCloseBtn");
 		Assert.Equal(1, preview.kotodamaBG.NowBgId);
+		// カメラ操作を切るとキャラへのタッチ: なでると押された動き、触ると反応 (同じ所を3回で特殊反応)
+		string head = "touch bone_Head/TouchCollision20";
+		Do("tap CameraControllOnOff/On", head + " 8");
+		Animator body = preview.cdModelView.GetModelBornObject(KotodamaModel.ModelBornList.Base).GetComponent<Animator>();
+		Assert.Equal(2, body.GetInteger("Pressed_int"));
+		Do(head, head);
+		Assert.True(body.GetBool("MT00001_00_trg") && !body.GetBool("MT00002_00_trg"));
+		Do(head);
+		Assert.True(body.GetBool("MT00002_00_trg"));
 		Do("tap CaptureBtn");
 		Until(() => Directory.GetFiles(Application.persistentDataPath, "koesta*.png").Length == 1);
 	}

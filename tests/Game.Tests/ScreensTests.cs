@@ -16,8 +16,6 @@ public class ScreensTests
 	/// <summary>a new user up to the title: the first visit home (with today's login bonus) is still to come</summary>
 	static void NewUserToTitle(string dir)
 	{
-		// as a fresh process has it: a help window an earlier test left open would keep the flag set
-		typeof(TutorialSystem).GetProperty("IsWindowOpen").GetSetMethod(true).Invoke(null, new object[] { false });
 		ToCreateUser(dir);
 		Func<CreateUserMain.CreateStep> step = () => Find<CreateUserGameObject>().IsActive ? CreateUserMain.CreateStep.None : Find<CreateUserMain>().nowStep;
 		Do("type userNameInput ひな", "type officeNameInput " + Office(), "tap step1Btn");

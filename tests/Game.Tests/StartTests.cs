@@ -32,16 +32,19 @@ public class StartTests
 		KotodamaDataManager.ClearUser();
 		KotodamaDataManager.ClearMst();
 		Scenes.Start(dir, Server);
+		// the statics a fresh process starts with (a test may end with a help window, the idol viewer or the room's touch mode open)
+		typeof(TutorialSystem).GetProperty("IsWindowOpen").SetValue(null, false);
+		CardModelMain.IsSceneDisp = CameraController.TouchControllOff = false;
 		EngineLoop.FixedDelta = 0.005f;
 	}
 
-	/// <summary>frames until done (the command, if any, is given every 50 frames)</summary>
+	/// <summary>frames until done (the command, if any, is given every 50 frames); a frame takes a millisecond while a request is under way</summary>
 	internal static void Until(Func<bool> done, string command = null)
 	{
 		for (int i = 0; i < 20000 && !done(); i++) {
 			if (command != null && i % 50 == 0) Device.Run(command);
 			Device.Frame();
-			Thread.Sleep(1);
+			if (EngineLoop.Fetching) Thread.Sleep(1);
 		}
 		Assert.True(done(), "timed out in " + Scene + (command == null ? "" : " at " + command) + "\n" + Device.Run("look"));
 	}
