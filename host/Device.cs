@@ -1,6 +1,6 @@
 // Plays the engine's part: the device. Commands, one a line: tap NAME, type NAME TEXT (NAME guiN: the N-th GUI text field), wait N, look, quit,
 // drag NAME DX DY (pressed, moved over 6 frames, lifted), touch NAME [N] (a finger on the 3D model's collider NAME, rubbed side to side N times, lifted).
-// look shows the loaded scenes, the active labels and inputs (name: text), the web view's page and the GUI texts.
+// look shows the loaded scenes, the active labels and inputs (name: text), the sliders (name: value), the web view's page and the GUI texts.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -86,6 +86,7 @@ public static class Device
 		var sb = new StringBuilder("scene: " + string.Join(", ", EngineLoop.LoadedScenes) + "\n");
 		foreach (UILabel l in Object.FindObjectsOfType<UILabel>()) if (l.text != "") sb.Append(l.name + ": " + l.text.Replace("\n", " / ") + "\n");
 		foreach (UIInput i in Object.FindObjectsOfType<UIInput>()) sb.Append(i.name + ": " + i.value + "\n");
+		foreach (UISlider s in Object.FindObjectsOfType<UISlider>()) sb.Append(s.name + ": " + s.value.ToString("0.00") + "\n");
 		foreach (WebViewObject w in Object.FindObjectsOfType<WebViewObject>()) sb.Append("web: " + w.url + "\n");
 		foreach (string t in EngineLoop.GuiTexts) sb.Append("gui: " + t.Replace("\n", " ") + "\n");
 		return sb.ToString();

@@ -41,7 +41,8 @@ public static class Scenes
 		Add(GameScene.home, () => {
 			HomeOtherObject other = Root<HomeOtherObject>();
 			other.otherMenuView = Child<ScrollViewItemControll>(other, "otherMenuView");
-			Root<HomeGameObject>().otherObject = other; Root<HomeProgress>(); Root<HomeWorkInfo>();
+			Root<HomeGameObject>().otherObject = other; Root<HomeProgress>(); HomeWorkInfo work = Root<HomeWorkInfo>();
+			afterFill.Add(() => Ids(50511001, work.workStamina, work.workRecoverTime));	// スタミナと回復までの時間 (書式 mm:ss)
 		});
 		Add(GameScene.loginbonus, () => Root<LoginbonusMain>());
 		Add(GameScene.audition, () => {
@@ -207,10 +208,20 @@ public static class Scenes
 		Add(GameScene.report, () => {
 			ReportGameObject g = Root<ReportMain>().GetComponent<ReportGameObject>();
 			g.rewardWindow = RewardWindow(g);
-			afterFill.Add(() => Num(g.reportUnclaimed, g.presentUnclaimed));
+			afterFill.Add(() => {
+				Num(g.reportUnclaimed, g.presentUnclaimed);
+				// 未受け取り数の印はその数のラベルを持つ
+				g.reportUnclaimed.transform.SetParent(g.reportUnclaimedObj.transform, false); g.presentUnclaimed.transform.SetParent(g.presentUnclaimedObj.transform, false);
+			});
 		});
 		Add(GameScene.item_list, () => { Root<ItemListMain>().GetComponent<ItemListGameObject>().itemListMain = (ItemListMain)Last; Num(Prefab<KotodamaItem>("ItemListsView").itemNumLabel); });
-		Add(GameScene.option, () => Root<OptionMain>().GetComponent<OptionGameObject>().optionMain = (OptionMain)Last);
+		Add(GameScene.option, () => {
+			OptionGameObject g = Root<OptionMain>().GetComponent<OptionGameObject>();
+			g.optionMain = (OptionMain)Last;
+			// 音量のつまみはスライダーの子 (つまみを横に動かすと値が動く)
+			afterFill.Add(() => { g.bgmSliderButton.transform.SetParent(g.bgmSlider.transform, false); g.seSliderButton.transform.SetParent(g.seSlider.transform, false);
+				g.envSliderButton.transform.SetParent(g.envSlider.transform, false); g.voiceSliderButton.transform.SetParent(g.voiceSlider.transform, false); });
+		});
 		Add(GameScene.infomation, () => Root<InfomationMain>());
 		Add(GameScene.serial, () => Root<SerialMain>());
 		Add(GameScene.other, () => Root<OtherMain>());

@@ -6,6 +6,8 @@ public class UICamera : MonoBehaviour
 {
 	// Where NGUI sends touches that hit no widget.
 	public static GameObject fallThrough;
+	// The object the last finger went down on.
+	public static GameObject selectedObject;
 
 	// A finger pressed and lifted on go: OnPress(true), OnPress(false), then OnClick. A hidden object, or one whose UIButton is disabled (its collider off), is not hit.
 	public static void Tap(GameObject go)
@@ -21,6 +23,7 @@ public class UICamera : MonoBehaviour
 	public static void Press(GameObject go, bool down)
 	{
 		Input.mouseHeld[0] = down;
+		if (down) selectedObject = go;
 		(go ?? fallThrough).SendMessage("OnPress", down, SendMessageOptions.DontRequireReceiver);
 	}
 

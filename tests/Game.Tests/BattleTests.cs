@@ -112,6 +112,7 @@ public class BattleTests
 		Until(() => Scene == "battle_title", "tap はじめてのオーディション");
 		BattleTitleMain bt = Find<BattleTitleMain>();
 		float start = Time.time;
+		Until(() => Label("voiceLabel") == "互角");	// 講習の相手は同じデッキ
 		Until(() => bt.sceneStep != BattleTitleMain.SceneStep.NetAccess && bt.sceneStep != BattleTitleMain.SceneStep.Loading || Scene != "battle_title");
 		// battle2 は読み終えても、最低表示時間とフェードが済むまで出ない
 		Until(() => Scene == "battle2");

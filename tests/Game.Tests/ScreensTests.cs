@@ -229,10 +229,7 @@ public class ScreensTests
 		SoundPlayer sound = SingletonMonoBehaviour<SoundPlayer>.instance;
 		Until(() => !g.IsActive);
 		Assert.Equal(80, g.localOption.SE_Volume);
-		g.seSliderButton.gameObject.SendMessage("OnPress", true);	// hold the knob: the volume follows the slider, then release: the test sound
-		g.seSlider.value = 0.5f;
-		Frames(2);
-		g.seSliderButton.gameObject.SendMessage("OnPress", false);
+		Do("drag seSliderButton -192 0");	// the knob 0.3 of the screen to the left: the volume follows the slider, then release: the test sound
 		Assert.Equal(50, g.localOption.SE_Volume);
 		Assert.Equal(0.5f, sound.se.baseVol);
 		Assert.Equal(Kotodama.KotodamaCommon.SeFileName(KotodamaDataManager.m_general.testSe), sound.se.file);

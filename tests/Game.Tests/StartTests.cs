@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -14,6 +15,7 @@ using Xunit;
 public class StartTests
 {
 	internal static readonly string Server = StartServer();
+	static HttpListener http;
 
 	static string StartServer()
 	{
@@ -21,9 +23,13 @@ public class StartTests
 		probe.Start();
 		string port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
 		probe.Stop();
-		HttpListener http = Program.Start(port);
-		new Thread(() => Program.Serve(http)) { IsBackground = true }.Start();
+		Serve(port);
 		return "127.0.0.1:" + port;
+	}
+	static void Serve(string port)
+	{
+		HttpListener h = http = Program.Start(port);
+		new Thread(() => Program.Serve(h)) { IsBackground = true }.Start();
 	}
 
 	/// <summary>a device with this data folder, as a fresh process would start it</summary>
@@ -132,6 +138,91 @@ public class StartTests
 		Do("tap OK");
 		Name("みお", Office());
 		Until(() => Step == CreateUserMain.CreateStep.Step2);
+	}
+
+	/// <summary>a new user at home after the login bonus</summary>
+	static void AtHome(string dir, string office)
+	{
+		NewUser(dir, office);
+		Until(() => Scene == "loginbonus");
+		Until(() => Scene == "home", "tap nextButton");
+	}
+	static void Other(string entry) { Do("tap otherOpenButton", "tap " + entry); }
+	static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	/// <summary>the take-over password the home's other-menu shows</summary>
+	static string Password()
+	{
+		Other("引き継ぎ");
+		SystemWindowController win = One<HomeOtherObject>().systemWindow;
+		Until(() => win.SystemLabel.text.Contains("パスワード: "));
+		return Regex.Match(win.SystemLabel.text, "パスワード: (\\d+)").Groups[1].Value;
+	}
+
+	[Fact]
+	public void RestoreOnANewDeviceRefusesAWrongPassword()
+	{
+		string office = Office();
+		AtHome(NewDir(), office);
+		string pass = Password();
+		ToCreateUser(NewDir());
+		SystemWindowController win = One<CreateUserGameObject>().systemWindow;
+		Do("tap step1ShiftBtn", "type shiftOfficeInput " + office, "type shiftPassInput 1" + pass, "tap shiftOkBtn");
+		Until(() => win.SystemLabel.text == "事務所名かパスワードが違います");
+		Do("tap OK", "type shiftPassInput " + pass, "tap shiftOkBtn");
+		Until(() => win.SystemLabel.text == "引き継ぎが完了しました");
+		Do("tap OK");
+		Until(() => Scene == "title", "tap endBtn");
+		Assert.Equal(office, KotodamaDataManager.u_user.productionName);
+	}
+
+	[Fact]
+	public void StoppedServerGivesTheErrorDialogAndRetrySendsAgain()
+	{
+		AtHome(NewDir(), Office());
+		http.Stop();
+		Other("引き継ぎ");
+		SystemWindowController err = One<UiHttpAccess>().systemWindow;
+		Until(() => err.SystemLabel.text.StartsWith("通信に失敗しました"));
+		Serve(Server.Split(':')[1]);
+		Do("tap リトライ");
+		Until(() => One<HomeOtherObject>().systemWindow.SystemLabel.text.Contains("パスワード: "));
+	}
+
+	[Fact]
+	public void TitleDeletesTheCacheThenQuits()
+	{
+		string dir = NewDir(), cache = Path.Combine(dir, "cache", "UnityCache");
+		AtHome(dir, Office());
+		Other("タイトルへ");
+		Until(() => Scene == "title");
+		Assert.True(Directory.Exists(cache));
+		SystemWindowController win = One<TitleGameObject>().systemWindowCtrl;
+		Do("tap deleteButton", "tap はい");
+		Assert.False(Directory.Exists(cache));
+		Assert.Equal("ゲームを終了しますか？", win.SystemLabel.text);
+		Do("tap はい");
+		Assert.True(EngineLoop.QuitRequested);
+	}
+
+	[Fact]
+	public void HomeOtherMenuEntriesLeadWhereTheirHandlersSay()
+	{
+		AtHome(NewDir(), Office());
+		foreach (var (entry, scene) in new[] { ("着せ替え", "room"), ("プロデューサー情報", "manager"), ("アイテム", "item_list"), ("オプション", "option"),
+			("お知らせ", "infomation"), ("シリアルコード", "serial"), ("タイトルへ", "title") }) {
+			Other(entry);
+			Until(() => Scene == scene);
+			if (scene == "title") Do("tap homeButton"); else Do("tap open", "tap home");
+			Until(() => Scene == "home");
+		}
+		foreach (var (entry, page) in new[] { ("ヘルプ", "/web/others/help?"), ("お問い合わせ", "/web/others/inquiry?"), ("法定表記", "/web/tradelaw?") }) {
+			Other(entry);
+			Until(() => One<WebViewObject>() != null);
+			Assert.Contains(page, One<WebViewObject>().url);
+			Do("tap windowControll/closeButton");
+			Until(() => One<WebViewObject>() == null);
+		}
 	}
 
 	[Fact]
