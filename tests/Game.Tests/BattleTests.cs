@@ -9,7 +9,6 @@ using static StartTests;
 public class BattleTests
 {
 	static bool guest;
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 	static GameMain Main { get { return SingletonMonoBehaviour<GameMain>.instance; } }
 
 	/// <summary>a new user at home; another user registered before (the guest list and the league opponents)</summary>
@@ -26,7 +25,7 @@ public class BattleTests
 		Do("tap open");
 		Until(() => Scene == "audition", "tap audition");
 		AuditionMain am = null;
-		Until(() => (am = Find<AuditionMain>()) != null && am.nowStep != AuditionMain.AuditionStep.None);
+		Until(() => (am = One<AuditionMain>()) != null && am.nowStep != AuditionMain.AuditionStep.None);
 		return am;
 	}
 
@@ -44,7 +43,7 @@ public class BattleTests
 		Step(am, AuditionMain.AuditionStep.Step4, "guestScrollView/itemPrefab(Clone)");
 		Until(() => Scene == "battle2", "tap step4StartButton");
 		Btl2Main bm = null;
-		Until(() => (bm = Find<Btl2Main>()) != null && bm.isStart);
+		Until(() => (bm = One<Btl2Main>()) != null && bm.isStart);
 		return bm;
 	}
 
@@ -95,7 +94,7 @@ public class BattleTests
 		// デッキ編成へ行って戻ると、同じオーディションの準備画面
 		Until(() => Scene == "card_general", "tap step4EditDeckButton");
 		Until(() => Scene == "audition", "tap backButton");
-		Until(() => (am = Find<AuditionMain>()) != null && am.nowStep == AuditionMain.AuditionStep.Step4);
+		Until(() => (am = One<AuditionMain>()) != null && am.nowStep == AuditionMain.AuditionStep.Step4);
 		Assert.Equal("かんたん", Label("step4Obi2Label"));
 		int stamina = KotodamaDataManager.u_chara.staminaMaxTime;
 		Until(() => Scene == "battle_title", "tap step4StartButton");
@@ -110,7 +109,7 @@ public class BattleTests
 		AuditionMain am = ToAudition();
 		Step(am, AuditionMain.AuditionStep.Step2Tutprial, "tutorialTabButton");
 		Until(() => Scene == "battle_title", "tap はじめてのオーディション");
-		BattleTitleMain bt = Find<BattleTitleMain>();
+		BattleTitleMain bt = One<BattleTitleMain>();
 		float start = Time.time;
 		Until(() => Label("voiceLabel") == "互角");	// 講習の相手は同じデッキ
 		Until(() => bt.sceneStep != BattleTitleMain.SceneStep.NetAccess && bt.sceneStep != BattleTitleMain.SceneStep.Loading || Scene != "battle_title");
@@ -165,7 +164,7 @@ public class BattleTests
 		Until(() => Scene == "minigame_title");
 		Main.CallScene(GameScene.battle2);	// minigame_title の中身は src に無い (その役)
 		Btl2Main bm = null;
-		Until(() => (bm = Find<Btl2Main>()) != null && bm.isStart);
+		Until(() => (bm = One<Btl2Main>()) != null && bm.isStart);
 		Until(() => !bm.btl2Gobj.turnChangeButton.gameObject.activeSelf);
 		Until(() => Scene == "minigame_result", bm.btl2Gobj.AutoPlayOn ? null : "tap autoButton");
 		Assert.Equal(77, Main.toMiniGame.workEndResult.u_workId);
@@ -178,7 +177,7 @@ public class BattleTests
 		Btl2Main bm = ToBattle();
 		int money = KotodamaDataManager.getUser<u_Point>().Where(p => p.kind == 2).Sum(p => p.vol);
 		ToResult(bm);
-		BattleResultAudition ra = Find<BattleResultAudition>();
+		BattleResultAudition ra = One<BattleResultAudition>();
 		HttpRecvData_audition_End end = Main.toBattle.auditionEndResult;
 		Assert.True(end.newMaxScore);
 		Until(() => ra.uiRootAnimCtrl.GetBool("HiScore_trg"));	// 数え上げの後に最高記録の印
@@ -194,11 +193,11 @@ public class BattleTests
 		// 講習は講習のパネル
 		AuditionCalc.mAudition2Id(1).life = 1;
 		AuditionMain am = null;
-		Until(() => (am = Find<AuditionMain>()) != null && am.nowStep != AuditionMain.AuditionStep.None);
+		Until(() => (am = One<AuditionMain>()) != null && am.nowStep != AuditionMain.AuditionStep.None);
 		Step(am, AuditionMain.AuditionStep.Step2Tutprial, "tutorialTabButton");
 		Until(() => Scene == "battle2", "tap はじめてのオーディション");
-		ToResult(bm = Find<Btl2Main>());
-		Until(() => Find<BattleResultMain>().nowStep == BattleResultMain.BresultStep.rTutorial);
+		ToResult(bm = One<Btl2Main>());
+		Until(() => One<BattleResultMain>().nowStep == BattleResultMain.BresultStep.rTutorial);
 		Assert.Equal("まずは練習。合計スコア300を目指そう", Label("infomationLabel"));
 		Until(() => Scene == "audition", "tap resultTutorial/endButton");
 	}
@@ -212,7 +211,7 @@ public class BattleTests
 		Until(() => Scene == "league", "tap league");
 		LeagueMain lm = null;
 		const string rank = "LeagueMain/rankingLabel";
-		Until(() => (lm = Find<LeagueMain>()) != null && !Label(rank).Contains("@") && lm.leagueGameObject.rankingData != null);
+		Until(() => (lm = One<LeagueMain>()) != null && !Label(rank).Contains("@") && lm.leagueGameObject.rankingData != null);
 		Assert.Equal(KotodamaDataManager.getUser<u_LeagueMyRanking>()[0].showRankingNormal + "位", Label(rank));
 		Until(() => lm.lRanking.rankingScrollView.ItemList.Count > 0, "tap rankingButton");
 		Until(() => Label("subTitleLabel") == "ランキング");
@@ -222,7 +221,7 @@ public class BattleTests
 		KotodamaDataManager.getUser<u_LeagueMyRanking>()[0].showRankingNormal = 99;
 		Until(() => Scene == "shop", "tap eventShopButton");
 		Until(() => Scene == "league", "tap backButton");
-		Until(() => (lm = Find<LeagueMain>()) != null && Label(rank) == "99位");
+		Until(() => (lm = One<LeagueMain>()) != null && Label(rank) == "99位");
 		Until(() => lm.lPrize.prizeScrollView.ItemList.Count == 5, "tap prizeButton");
 		KotodamaDataManager.nowTime += KotodamaDataManager.getMst<m_League>()[0].rankingInterval + 300;
 		Until(() => Label(rank) != "99位", "tap backButton");
@@ -233,7 +232,7 @@ public class BattleTests
 		// デッキ編成から戻っても相手は同じ
 		Until(() => Scene == "card_general", "tap editDeckButton");
 		Until(() => Scene == "league", "tap backButton");
-		Until(() => (lm = Find<LeagueMain>()) != null && lm.enemyData != null);
+		Until(() => (lm = One<LeagueMain>()) != null && lm.enemyData != null);
 		Assert.Equal(enemy, lm.enemyData.u_user.id);
 		Until(() => !lm.leagueGameObject.IsActive);
 		Do("tap battleStartButton");
@@ -241,7 +240,7 @@ public class BattleTests
 		Assert.Equal(enemy, KotodamaDataManager.getEnemy<u_User>()[0].id);
 		Assert.Equal(106000011, Main.toBattle.mAuditionId);
 		Btl2Main bm = null;
-		Until(() => (bm = Find<Btl2Main>()) != null && bm.isStart);
+		Until(() => (bm = One<Btl2Main>()) != null && bm.isStart);
 		ToResult(bm);
 		Until(() => Label("rankPointLabel") == Main.toBattle.auditionEndResult.totalScore.ToString());
 		Until(() => Scene == "league", "tap resultLeague/endButton");

@@ -10,9 +10,6 @@ using Step = CardGeneralMain.CardGeneralStep;
 /// <summary>The card_general, card_model and room scenes from a new user's home, and the rules they rest on.</summary>
 public class CardTests
 {
-	static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-	static void Frames(int n) { for (int i = 0; i < n; i++) Device.Frame(); }
-	static string Text(Component c) { return c.GetComponent<UILabel>().text; }
 	static CardDeckSet Cards { get { return KotodamaCommon.myCardDeck; } }
 
 	/// <summary>a new user in card_general, on the top menu's item</summary>

@@ -6,15 +6,6 @@ using static StartTests;
 /// <summary>Slips in the first-commit rules that jobs rest on, each seen to give a wrong result before its mend.</summary>
 public class FaultTests
 {
-	static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
-	static void Go(string scene)
-	{
-		NewUser(NewDir(), Office());
-		Do("tap open");
-		Until(() => Scene == scene, "tap " + scene);
-	}
-
 	[Fact]
 	public void TextRowsWithoutAnIdDoNotShiftTheRowsAfterThem()
 	{
@@ -28,6 +19,7 @@ public class FaultTests
 	[Fact]
 	public void BondGaugeIsFullAtTheCapOfTheCharacterLevel()
 	{
+		NewUser(NewDir(), Office());
 		Go("room");
 		Until(() => One<RoomStatus>() != null);
 		u_Chara c = KotodamaDataManager.u_chara;
@@ -43,6 +35,7 @@ public class FaultTests
 	[Fact]
 	public void ShopSetWithoutItsOwnImageShowsItsFirstPrize()
 	{
+		NewUser(NewDir(), Office());
 		Go("shop");
 		ShopGameObject shop = One<ShopGameObject>();
 		Until(() => shop.shopTopList.ItemList.Count > 0 && !shop.IsActive);
@@ -57,6 +50,7 @@ public class FaultTests
 	[Fact]
 	public void LeagueWeekPointsAreThoseOfTheWeekInUse()
 	{
+		NewUser(NewDir(), Office());
 		Go("league");
 		LeagueMain league = null;
 		Until(() => (league = One<LeagueMain>()) != null && league.leagueGameObject.rankingData != null && !league.leagueGameObject.IsActive);

@@ -9,36 +9,17 @@ using static StartTests;
 /// <summary>The shop, stories, presents, serial codes, options, login bonus, tutorial, rewards, work list and debug panels (issue 6).</summary>
 public class ScreensTests
 {
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-	static string Text(Component c) { return c.GetComponent<UILabel>().text; }
-	static void Frames(int n) { for (int i = 0; i < n; i++) Device.Frame(); }
-
 	/// <summary>a new user up to the title: the first visit home (with today's login bonus) is still to come</summary>
 	static void NewUserToTitle(string dir)
 	{
 		ToCreateUser(dir);
-		Func<CreateUserMain.CreateStep> step = () => Find<CreateUserGameObject>().IsActive ? CreateUserMain.CreateStep.None : Find<CreateUserMain>().nowStep;
+		Func<CreateUserMain.CreateStep> step = () => One<CreateUserGameObject>().IsActive ? CreateUserMain.CreateStep.None : One<CreateUserMain>().nowStep;
 		Do("type userNameInput ひな", "type officeNameInput " + Office(), "tap step1Btn");
 		foreach (var (at, tap) in new[] { (CreateUserMain.CreateStep.Step2, "step2Btn"), (CreateUserMain.CreateStep.Step3, "step3Ch02Btn"), (CreateUserMain.CreateStep.Step4, "step4Btn"), (CreateUserMain.CreateStep.Step5, "step5Btn") }) {
 			Until(() => step() == at);
 			Do("tap " + tap);
 		}
 		Until(() => Scene == "title", "tap endBtn");
-	}
-
-	/// <summary>a new user at home, today's login bonus played through</summary>
-	static void NewUserAtHome(string dir)
-	{
-		NewUser(dir, Office());
-		Until(() => Scene == "loginbonus");
-		Until(() => Scene == "home", "tap nextButton");
-	}
-
-	/// <summary>through the debug overlay</summary>
-	static void Go(string scene)
-	{
-		Do("tap open");
-		Until(() => Scene == scene, "tap " + scene);
 	}
 
 	static void Progress(int prog)
@@ -53,9 +34,9 @@ public class ScreensTests
 	[Fact]
 	public void ShopListsConfirmsBuysAndRefuses()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		Go("shop");
-		ShopGameObject g = Find<ShopGameObject>();
+		ShopGameObject g = One<ShopGameObject>();
 		ShopInfomation info = g.GetComponent<ShopInfomation>();
 		ShopInfomation2 info2 = g.GetComponent<ShopInfomation2>();
 		Until(() => g.shopTopList.ItemList.Count > 0 && !g.IsActive);
@@ -102,7 +83,7 @@ public class ScreensTests
 		Until(() => g.chargeWinCtrl.windowState == WindowController.WindowState.Open);
 
 		Do("tap SpecButton");
-		Assert.Contains("/web/tradelaw", Find<WebViewObject>().url);
+		Assert.Contains("/web/tradelaw", One<WebViewObject>().url);
 		Until(() => Scene == "home", "tap homeButton");
 		Until(() => KotodamaDataManager.getUser<u_Shop>().Count(s => !s.isNew) == 4);
 	}
@@ -112,9 +93,9 @@ public class ScreensTests
 	[Fact]
 	public void ShopCrystalEventAndDressProgrammes()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		Go("shop");
-		ShopGameObject g = Find<ShopGameObject>();
+		ShopGameObject g = One<ShopGameObject>();
 		Func<string, string, string[]> list = (tile, index) => {
 			Until(() => Text(g.indexText) == index && !g.IsActive, "tap " + tile);
 			string[] rows = g.shopListView.ItemList.Select(o => Label(o, "LabelTitle") + " " + Label(o, "LabelPrice") + " " + Label(o, "LabelSales")).ToArray();
@@ -134,9 +115,9 @@ public class ScreensTests
 	[Fact]
 	public void StoryShowsReleasedPartsRefusesWithReasonAndHandsOffToAdv()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		Go("story");
-		StoryGameObject g = Find<StoryGameObject>();
+		StoryGameObject g = One<StoryGameObject>();
 		Until(() => !g.IsActive);
 		Assert.Equal("第1話「デビューの日」が読めます", Text(g.step1List01SubLabel));
 		Until(() => g.step2ScrollView.ItemList.Count > 0 && !g.IsActive, "tap subStoryButton");
@@ -159,9 +140,9 @@ public class ScreensTests
 	[Fact]
 	public void PresentBoxReceivesOneAndAllThenDeletes()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		Go("report");
-		ReportGameObject g = Find<ReportGameObject>();
+		ReportGameObject g = One<ReportGameObject>();
 		RewardWindowController2 w = g.rewardWindow;
 		Until(() => g.presentScrollView.ItemList.Count == 4 && !g.IsActive);
 		Assert.Equal("1", Text(g.reportUnclaimed));
@@ -197,9 +178,9 @@ public class ScreensTests
 	[Fact]
 	public void SerialCodeRedeemsRefusesAndUnlocksTheDressShop()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		Go("serial");
-		SerialGameObject g = Find<SerialGameObject>();
+		SerialGameObject g = One<SerialGameObject>();
 		foreach (var (code, said) in new[] { ("NOPE", "該当するシリアルが見つかりませんでした。"), ("KOTODAMA2015", "すいません。使用できないシリアルコードです。"),
 			("KOTODAMA2016", "シリアルを認証しました。"), ("KOTODAMA2016", "該当するシリアルはすでに利用済みです。"), ("KOTODAMA2016B", "このシリアルは同一キャンペーンでは利用できません。") }) {
 			Until(() => !g.IsActive);
@@ -210,11 +191,11 @@ public class ScreensTests
 			Assert.Equal(said == "シリアルを認証しました。" ? "" : code, g.serialcodeInput.value ?? "");	// cleared only when taken
 		}
 		Do("tap campaignButton");
-		Assert.Contains("/web/serial?", Find<WebViewObject>().url);
-		Until(() => Find<WebViewObject>().url.Contains("/web/serialhistory?"), "tap historyButton");
+		Assert.Contains("/web/serial?", One<WebViewObject>().url);
+		Until(() => One<WebViewObject>().url.Contains("/web/serialhistory?"), "tap historyButton");
 		Until(() => Scene == "home", "tap backButton");
 		Go("shop");
-		ShopGameObject shop = Find<ShopGameObject>();
+		ShopGameObject shop = One<ShopGameObject>();
 		Until(() => shop.shopProgramList.ItemList.Count > 0 && !shop.IsActive, "tap 衣装プログラム");
 		Assert.Equal(new[] { "スタンダードプログラム", "シリアル限定プログラム" }, shop.shopProgramList.ItemList.Select(o => Text(o.GetComponent<ShopTopComponent>().titleLabel)));
 	}
@@ -223,9 +204,9 @@ public class ScreensTests
 	public void OptionsPlayTestSoundsAndAreReadBackAtTheNextStart()
 	{
 		string dir = NewDir();
-		NewUserAtHome(dir);
+		AtHome(dir, Office());
 		Go("option");
-		OptionGameObject g = Find<OptionGameObject>();
+		OptionGameObject g = One<OptionGameObject>();
 		SoundPlayer sound = SingletonMonoBehaviour<SoundPlayer>.instance;
 		Until(() => !g.IsActive);
 		Assert.Equal(80, g.localOption.SE_Volume);
@@ -254,7 +235,7 @@ public class ScreensTests
 	{
 		NewUserToTitle(NewDir());
 		Until(() => Scene == "loginbonus", "tap homeButton");
-		LoginbonusGameObject g = Find<LoginbonusGameObject>();
+		LoginbonusGameObject g = One<LoginbonusGameObject>();
 		var played = new List<string>();
 		while (played.Count < 3) {
 			LoginbonusPattern p = null;
@@ -290,7 +271,7 @@ public class ScreensTests
 		Progress(80);
 		Assert.True(TutorialSystem.TutorialFlag);
 		Go("story");
-		StoryGameObject story = Find<StoryGameObject>();
+		StoryGameObject story = One<StoryGameObject>();
 		Until(() => story.step2ScrollView.ItemList.Count > 0 && !story.IsActive, "tap mainStoryButton");
 		TutorialButtonSet guided = story.step2ScrollView.ItemList[0].GetComponent<TutorialButtonSet>();
 		Until(() => guided.uiBtn.isEnabled && guided.transform.Find("TutorialArrow(Clone)") != null);
@@ -311,18 +292,18 @@ public class ScreensTests
 	[Fact]
 	public void ItemListNewsAndOtherScreens()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		Go("item_list");
-		ItemListGameObject items = Find<ItemListGameObject>();
+		ItemListGameObject items = One<ItemListGameObject>();
 		Assert.True(items.userItemInfo.activeSelf);	// nothing held yet
 		Until(() => Scene == "home", "tap backButton");
 		KotodamaDataManager.getUser<u_Item>().AddRange(new[] { new u_Item { itemId = 2, num = 3 }, new u_Item { itemId = 1, num = 0 } });
 		Go("item_list");
-		items = Find<ItemListGameObject>();
+		items = One<ItemListGameObject>();
 		Assert.Equal(new[] { "花束 アイドルへのプレゼント 3" }, items.item_list.Select(o => o.GetComponent<KotodamaItem>()).Select(k => Text(k.itemNameLabel) + " " + Text(k.itemInfoLabel) + " " + Text(k.itemNumLabel)));
 		Go("infomation");
-		Until(() => Find<WebViewObject>() != null);
-		Assert.Contains("/web/info?", Find<WebViewObject>().url);
+		Until(() => One<WebViewObject>() != null);
+		Assert.Contains("/web/info?", One<WebViewObject>().url);
 		Until(() => Scene == "home", "tap windowControll/closeButton");	// closing the page goes home
 		Go("other");
 		Until(() => Scene == "home", "tap homeButton");
@@ -352,9 +333,9 @@ public class ScreensTests
 	[Fact]
 	public void RewardWindowShowsEachKindInItsOrder()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		Go("report");
-		ReportGameObject g = Find<ReportGameObject>();
+		ReportGameObject g = One<ReportGameObject>();
 		Until(() => !g.IsActive);
 		RewardWindowController2 w = g.rewardWindow;
 		u_Chara me = KotodamaDataManager.u_chara;
@@ -390,7 +371,7 @@ public class ScreensTests
 	{
 		NewUser(NewDir(), Office());
 		Go("report");
-		RewardWindowController2 w = Find<ReportGameObject>().rewardWindow;
+		RewardWindowController2 w = One<ReportGameObject>().rewardWindow;
 		KotodamaDataManager.u_chara.lv = 3;
 		var K = new { up = WorkShowPrize.RewardKind.CardLevelUp, brk = WorkShowPrize.RewardKind.CardLimitBreak, card = WorkShowPrize.RewardKind.Card };
 		var N = new { up = RewardWindowController2.ShowNumber.CardLevelUp, brk = RewardWindowController2.ShowNumber.CardLimitBreak, card = RewardWindowController2.ShowNumber.Card };
@@ -419,7 +400,7 @@ public class ScreensTests
 	[Fact]
 	public void WorkRowsShowTheirPanelByModeAndState()
 	{
-		NewUserAtHome(NewDir());
+		AtHome(NewDir(), Office());
 		m_Work work = KotodamaDataManager.getMst<m_Work>()[0];
 		var calls = new List<string>();
 		Func<WorkListMode, u_Work, WorkTopComponent> row = (mode, uw) => {
@@ -457,7 +438,7 @@ public class ScreensTests
 		string dir = NewDir();
 		NewUser(dir, Office());
 		Do("tap open");
-		Assert.Equal(Enum.GetNames(typeof(GameScene)), Find<DebugSceneChangeer>().transform.GetComponentsInChildren<UIButton>().Select(b => b.name).Where(Enum.GetNames(typeof(GameScene)).Contains));
+		Assert.Equal(Enum.GetNames(typeof(GameScene)), One<DebugSceneChangeer>().transform.GetComponentsInChildren<UIButton>().Select(b => b.name).Where(Enum.GetNames(typeof(GameScene)).Contains));
 		KotodamaDataManager.ClearUser();
 		KotodamaDataManager.ClearMst();
 		Scenes.Start(dir, Server, true);

@@ -141,14 +141,22 @@ public class StartTests
 	}
 
 	/// <summary>a new user at home after the login bonus</summary>
-	static void AtHome(string dir, string office)
+	internal static void AtHome(string dir, string office)
 	{
 		NewUser(dir, office);
 		Until(() => Scene == "loginbonus");
 		Until(() => Scene == "home", "tap nextButton");
 	}
 	static void Other(string entry) { Do("tap otherOpenButton", "tap " + entry); }
-	static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+	internal static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+	internal static void Frames(int n) { for (int i = 0; i < n; i++) Device.Frame(); }
+	internal static string Text(Component c) { return c.GetComponent<UILabel>().text; }
+	/// <summary>the scene, through the debug overlay</summary>
+	internal static void Go(string scene)
+	{
+		Do("tap open");
+		Until(() => Scene == scene, "tap " + scene);
+	}
 
 	/// <summary>the take-over password the home's other-menu shows</summary>
 	static string Password()
