@@ -61,6 +61,7 @@ public static class Scenes
 			});
 		});
 		Add(GameScene.battle_title, () => Root<BattleTitleMain>());
+		Add(GameScene.minigame_title, () => Root<BattleTitleMain>());	// お仕事のミニゲームもバトルの題名から
 		Add(GameScene.battle2, () => {
 			Btl2Main main = Root<Btl2Main>();
 			main.GetComponent<Btl2UiFieldCard>().cardYardList = Slots<CardYard>(main, "cardYard", 5);
@@ -162,6 +163,7 @@ public static class Scenes
 			// 部屋のメニュー (ボタンからパネルを開く。着替えとプレビューはアイドルを出してから)
 			Button("costumeBtn", () => { view.EnterUser(null); costume.StartSceneChild(); });
 			Button("previewBtn", () => { view.EnterUser(null); preview.StartSceneChild(); });
+			Button("backBtn", () => GameMain.instance.toRoom.ReturnScene());	// 開いた画面へ戻る
 			RoomDressSetItem set = Prefab<RoomDressSetItem>("RoomDressSetItem");
 			set.iconYardList = Enumerable.Range(1, 9).Select(i => set.transform.Find("iconYard" + i).gameObject).ToList();
 			set.titleLabel.textId = 50000083;
@@ -225,8 +227,22 @@ public static class Scenes
 		Add(GameScene.infomation, () => Root<InfomationMain>());
 		Add(GameScene.serial, () => Root<SerialMain>());
 		Add(GameScene.other, () => Root<OtherMain>());
+		Add(GameScene.oshigoto, () => {
+			OshigotoMain main = Root<OshigotoMain>();
+			main.rewardWindow = RewardWindow(main);
+			afterFill.Add(() => {
+				// 枠のパネルは閉じておく (WorkTopComponent が今の分だけ開く)。空き枠・未解放枠・終了の文言はプレハブの textId
+				WorkTopComponent slot = Prefab<WorkTopComponent>("WorkTopComponent");
+				foreach (GameObject panel in new[] { slot.PanelEnd, slot.PanelNow, slot.PanelWait, slot.PanelTemp, slot.PanelLock }) panel.SetActive(false);
+				slot.PanelTemp.transform.Find("LabelInfo").GetComponent<UiLabelTextId>().textId = 56001032;
+				slot.PanelLock.transform.Find("LabelCount").GetComponent<UiLabelTextId>().textId = 56001040;
+				slot.PanelEnd.transform.Find("LabelInfo").GetComponent<UiLabelTextId>().textId = 56001030;
+				// カテゴリとお仕事の項目はボタン (ラベルの文字で押せる)
+				Prefab<UIButton>("WorkCategoryItem"); Prefab<UIButton>("WorkSelectItem");
+			});
+		});
 		// 中身のコードが src に無いシーン: 読み込むだけ (デバッグメニューで戻る)
-		foreach (GameScene s in new[] { GameScene.gacha, GameScene.adv, GameScene.oshigoto, GameScene.minigame_title, GameScene.minigame_result, GameScene.manager, GameScene.create_character })
+		foreach (GameScene s in new[] { GameScene.gacha, GameScene.adv, GameScene.minigame_result, GameScene.manager, GameScene.create_character })
 			Add(s, () => { });
 	}
 

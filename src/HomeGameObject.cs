@@ -2,13 +2,21 @@ using UnityEngine;
 using Kotodama;
 
 /// <summary>
-/// ホーム画面: 「その他」メニューの開閉ボタン、BGM、ホームのチュートリアルウィンドウ、定期通信 (ログインボーナス)
+/// ホーム画面: 各画面へのボタン、「その他」メニューの開閉ボタン、BGM、ホームのチュートリアルウィンドウ、定期通信 (ログインボーナス)
 /// </summary>
 public class HomeGameObject : MonoBehaviour
 {
 	public HomeOtherObject otherObject;
 	public UIButton otherOpenButton;
 	public UIButton otherCloseButton;
+	// ホームから行く画面のボタン
+	public UIButton cardButton;
+	public UIButton auditionButton;
+	public UIButton leagueButton;
+	public UIButton shopButton;
+	public UIButton storyButton;
+	public UIButton reportButton;
+	public UIButton workButton;
 
 	/// <summary>マネジメントのお知らせ: 声優に振り分けていないステータスポイントがある</summary>
 	public static bool IsNewManagement()
@@ -20,6 +28,14 @@ public class HomeGameObject : MonoBehaviour
 	{
 		EventDelegate.Add(otherOpenButton.onClick, OtherOpen);
 		EventDelegate.Add(otherCloseButton.onClick, otherObject.CloseOtherMenu);
+		GameMain gameMain = GameMain.instance;
+		EventDelegate.Add(cardButton.onClick, gameMain.toCard.Home2Card);
+		EventDelegate.Add(shopButton.onClick, gameMain.toShop.Home2Shop);
+		EventDelegate.Add(auditionButton.onClick, () => gameMain.CallScene(GameScene.audition));
+		EventDelegate.Add(leagueButton.onClick, () => gameMain.CallScene(GameScene.league));
+		EventDelegate.Add(storyButton.onClick, () => gameMain.CallScene(GameScene.story));
+		EventDelegate.Add(reportButton.onClick, () => gameMain.CallScene(GameScene.report));
+		EventDelegate.Add(workButton.onClick, () => gameMain.CallScene(GameScene.oshigoto));
 	}
 
 	void Start()

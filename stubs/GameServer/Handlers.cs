@@ -537,33 +537,40 @@ static class Handlers
 	}
 	#endregion
 
-	#region work (オシゴト: マスタに所要時間が無いので、始めた時点で終了時刻)
+	#region work (オシゴト: 所要秒数・報酬・休憩イベントは server.json の works)
 	static u_Work Work(Player p, int id) { return p.d.u_workArr.Find(x => x.id == id); }
+	static WorkConf Conf(int work_id) { return ServerConf.conf.works[work_id.ToString()]; }
+	/// <summary>スタミナを使い、所要秒数の後を終了時刻に、始めた回数を数える</summary>
 	public static HttpRecvData_work_Start work_Start(Player p, HttpSendData_work_Start q)
 	{
-		u_Work w = new u_Work { id = Player.NewId, charaId = p.user.charaId, workId = q.workId, endTime = Now, state = u_Work.State.Working };
+		p.Pay((int)KotodamaIconKind.IconKind.Stamina, Mst<m_Work>().Find(x => x.id == q.workId).stamina);
+		u_Work w = new u_Work { id = Player.NewId, charaId = p.user.charaId, workId = q.workId, endTime = Now + Conf(q.workId).seconds, state = u_Work.State.Working };
 		p.d.u_workArr.Add(w);
 		u_WorkState ws = p.d.u_workStateArr.Find(x => x.charaId == w.charaId && x.workId == w.workId);
 		if (ws == null) p.d.u_workStateArr.Add(ws = new u_WorkState { charaId = w.charaId, workId = w.workId });
 		ws.startCount++;
-		return new HttpRecvData_work_Start { u_work = w, u_workState = ws };
+		return new HttpRecvData_work_Start { resourceKind = (int)KotodamaIconKind.IconKind.Stamina, u_work = w, u_workState = ws };
 	}
+	/// <summary>終わったお仕事の報酬を渡す。休憩イベントのあるお仕事はそのストーリーへ、他は完了</summary>
 	public static HttpRecvData_work_End work_End(Player p, HttpSendData_work_End q)
 	{
 		u_Work w = Work(p, q.u_workId);
 		if (w == null) return Check(new HttpRecvData_work_End(), false);
-		w.state = u_Work.State.AllEnd;
-		return new HttpRecvData_work_End { u_work = w };
+		WorkConf wc = Conf(w.workId);
+		w.storyId = wc.storyId;
+		w.state = wc.storyId != 0 ? u_Work.State.DuringEvent : u_Work.State.AllEnd;
+		return new HttpRecvData_work_End { u_work = w, showPrizeEndState1 = p.GiveSet(wc.prizeSet) };
 	}
 	public static HttpRecvData_work_Cancel work_Cancel(Player p, HttpSendData_work_Cancel q)
 	{
 		p.d.u_workArr.RemoveAll(x => x.id == q.u_workId);
 		return new HttpRecvData_work_Cancel { u_workId = q.u_workId };
 	}
+	/// <summary>時短アイテムを1つ使い、選んでいるアイドルの作業中のお仕事をいま終わらせる</summary>
 	public static HttpRecvData_work_TimeShortening work_TimeShortening(Player p, HttpSendData_work_TimeShortening q)
 	{
 		if (!UseItem(p, q.itemId)) return Check(new HttpRecvData_work_TimeShortening(), false);
-		foreach (u_Work w in p.d.u_workArr.Where(x => x.state == u_Work.State.Working)) w.endTime = Math.Min(w.endTime, Now);
+		foreach (u_Work w in p.d.u_workArr.Where(x => x.charaId == p.user.charaId && x.state == u_Work.State.Working)) w.endTime = Math.Min(w.endTime, Now);
 		return new HttpRecvData_work_TimeShortening();
 	}
 	public static HttpRecvData_work_UpScheduleLimit work_UpScheduleLimit(Player p, HttpSendData_work_UpScheduleLimit q)
@@ -571,15 +578,24 @@ static class Handlers
 		if (!p.Pay((int)KotodamaIconKind.IconKind.Coin, Mst<m_GeneralSetting>()[0].scheduleLimitUpPrice)) return Check(new HttpRecvData_work_UpScheduleLimit(), false);
 		return new HttpRecvData_work_UpScheduleLimit { newLimit = ++p.user.scheduleLimit };
 	}
+	/// <summary>ミニゲーム (m_Audition) のポイントを使う</summary>
 	public static HttpRecvData_work_StartMiniGame work_StartMiniGame(Player p, HttpSendData_work_StartMiniGame q)
 	{
-		return new HttpRecvData_work_StartMiniGame { u_workId = q.u_workId, gameId = q.gameId };
+		m_Audition ma = Mst<m_Audition>().Find(x => x.id == q.gameId);
+		if (Work(p, q.u_workId) == null || ma == null || !p.Pay(ma.pointKind, ma.pointVol)) return Check(new HttpRecvData_work_StartMiniGame(), false);
+		return new HttpRecvData_work_StartMiniGame { u_workId = q.u_workId, gameId = q.gameId, pointKind = ma.pointKind };
 	}
+	/// <summary>ミニゲームに失敗しなければ、お仕事の残り時間をなくす (短縮した秒数を返す)</summary>
 	public static HttpRecvData_work_EndMiniGame work_EndMiniGame(Player p, HttpSendData_work_EndMiniGame q)
 	{
 		u_Work w = Work(p, q.u_workId);
-		if (w != null) w.state = u_Work.State.AllEnd;
-		return new HttpRecvData_work_EndMiniGame { u_workId = q.u_workId, gameId = q.gameId, result = q.result };
+		if (w == null) return Check(new HttpRecvData_work_EndMiniGame(), false);
+		HttpRecvData_work_EndMiniGame r = new HttpRecvData_work_EndMiniGame { u_workId = q.u_workId, gameId = q.gameId, result = q.result, u_workArr = new List<u_Work> { w } };
+		if (q.result != HttpSendData_work_EndMiniGame.Result.Failure && w.endTime > Now) {
+			r.showPrizeWorkShortenTime = new List<ShowPrize> { new ShowPrize { workId = w.workId, workShortenTime = w.endTime - Now } };
+			w.endTime = Now;
+		}
+		return r;
 	}
 	#endregion
 }

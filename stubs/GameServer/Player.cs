@@ -17,7 +17,14 @@ class ServerConf
 	public int newCharaStatusPoint;	// 新しいキャラが割り振れるステータスポイント
 	public Dictionary<string, int> serialCodes;	// シリアルコード -> m_SerialCate.id
 	public List<string> blockedSerialCodes;	// 止めたシリアルコード
+	public Dictionary<string, WorkConf> works;	// m_Work.id -> お仕事の中身
 	public static readonly ServerConf conf = JsonMapper.ToObject<ServerConf>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "server.json")));
+}
+
+/// <summary>お仕事の所要秒数、終わったときの報酬 (m_PrizeSet.no)、その後の休憩イベント (m_Story.id、0: なし)</summary>
+class WorkConf
+{
+	public int seconds, prizeSet, storyId;
 }
 
 class Player

@@ -91,9 +91,12 @@ public class BattleTests
 		Assert.NotNull(UserStatus.GetFriendCard);
 		Assert.Equal("デッキ1", Label("step4DeckLabel"));
 		Assert.Equal("カード 6/" + Deck.DECK_CARD_MAX, Label("cardNumLabel"));
-		// デッキ編成へ行って戻ると、同じオーディションの準備画面
+		// デッキ編成・衣装 (ルーム) へ行って戻ると、同じオーディションの準備画面
 		Until(() => Scene == "card_general", "tap step4EditDeckButton");
 		Until(() => Scene == "audition", "tap backButton");
+		Until(() => (am = One<AuditionMain>()) != null && am.nowStep == AuditionMain.AuditionStep.Step4);
+		Until(() => Scene == "room", "tap step4EditDressButton");
+		Until(() => Scene == "audition", "tap backBtn");
 		Until(() => (am = One<AuditionMain>()) != null && am.nowStep == AuditionMain.AuditionStep.Step4);
 		Assert.Equal("かんたん", Label("step4Obi2Label"));
 		int stamina = KotodamaDataManager.u_chara.staminaMaxTime;
@@ -151,24 +154,6 @@ public class BattleTests
 		Assert.Equal(me.TotalScore, end.totalScore);
 		Assert.Equal(sys.CheckAuditionClear ? KotodamaSetting.BattleResult.Win : KotodamaSetting.BattleResult.Lose, end.result);
 		Assert.True(me.IsFinishPlay);
-	}
-
-	[Fact]
-	public void WorkBattleSendsMiniGameResult()
-	{
-		User();
-		m_Audition ma = LitJson.JsonMapper.ToObject<m_Audition>(LitJson.JsonMapper.ToJson(AuditionCalc.mAudition2Id(2)));
-		ma.battleKind = (int)m_Audition.BattleKind.Work;
-		ma.life = 1;
-		Main.toMiniGame.MiniGameAudition(new u_Work { id = 77 }, ma);
-		Until(() => Scene == "minigame_title");
-		Main.CallScene(GameScene.battle2);	// minigame_title の中身は src に無い (その役)
-		Btl2Main bm = null;
-		Until(() => (bm = One<Btl2Main>()) != null && bm.isStart);
-		Until(() => !bm.btl2Gobj.turnChangeButton.gameObject.activeSelf);
-		Until(() => Scene == "minigame_result", bm.btl2Gobj.AutoPlayOn ? null : "tap autoButton");
-		Assert.Equal(77, Main.toMiniGame.workEndResult.u_workId);
-		Assert.Equal(bm.btl2Sys.MiniGameResult(), Main.toMiniGame.workEndResult.result);
 	}
 
 	[Fact]

@@ -361,6 +361,123 @@ public class ScreensTests
 		Until(() => Text(g.systemWindow.SystemLabel) == "受け取りました");
 	}
 
+	[Fact]
+	public void WorkScreenStartsEndsRaisesShortensCancelsAndPlaysTheMiniGame()
+	{
+		string dir = NewDir();
+		AtHome(dir, Office());
+		Until(() => Scene == "oshigoto", "tap workButton");
+		OshigotoMain om = One<OshigotoMain>();
+		// each slot as its open panel's labels say (title, then info)
+		Func<string> slots = () => string.Join(" | ", om.workScrollView.ItemList.Select(o => string.Join(" ", o.GetComponentsInChildren<UILabel>().OrderByDescending(l => l.name).Select(l => l.text))));
+		Func<string> shown = () => string.Join(" | ", om.selectScrollView.ItemList.Where(o => o.activeInHierarchy).Select(o => string.Join(" ", o.GetComponentsInChildren<UILabel>().Select(l => l.text))));
+		Func<string, string> choose = tap => {
+			string before = shown();
+			Until(() => shown() != before, "tap " + tap);
+			return shown();
+		};
+		Func<string, string, u_Work> start = (cate, work) => {
+			choose("お仕事を入れられます");
+			choose(cate);
+			Do("tap " + work);
+			Until(() => slots().Contains(work + " 残り"));
+			return KotodamaDataManager.getUser<u_Work>().Last();
+		};
+		// the shop offered by the question, and back
+		Action<string> toShopAndBack = question => {
+			Until(() => Text(om.systemWindowCtrl.SystemLabel) == question);
+			Do("tap OshigotoMain/systemWindowCtrl/SystemYes");
+			Until(() => Scene == "shop");
+			Until(() => Scene == "oshigoto", "tap backButton");
+			om = One<OshigotoMain>();
+		};
+		Func<string[]> rewards = () => {
+			var seen = new List<string>();
+			RewardWindowController2 reward = om.rewardWindow;
+			Until(() => reward.IsOpen);
+			while (reward.IsOpen) {
+				Until(() => !reward.IsOpen || seen.Count == 0 || Shown(reward) != seen.Last());
+				if (reward.IsOpen) seen.Add(Shown(reward));
+				Do("tap closeItemButton");
+			}
+			return seen.ToArray();
+		};
+		Assert.Equal("お仕事を入れられます | スケジュール枠を100コインで増やせます", slots());
+
+		// too few coins for another slot
+		Do("tap スケジュール枠を100コインで増やせます");
+		Until(() => Text(om.systemWindowCtrl.SystemLabel) == "コインが足りません");
+		Do("tap OshigotoMain/systemWindowCtrl/SystemClose");
+		Assert.Equal("レッスン 歌やダンスを磨く | メディア テレビやラジオに出る", choose("お仕事を入れられます"));
+		Assert.True(om.selectScrollView.ItemList.All(o => o.GetComponent<WorkCategoryItem>().NewIconObj.activeSelf));
+		Assert.Equal("ダンスレッスン | ボイスレッスン", choose("レッスン"));
+		Assert.Equal("レッスン 歌やダンスを磨く | メディア テレビやラジオに出る", choose("backButton"));
+		Assert.Equal("", choose("backButton"));
+		Assert.Equal("oshigoto", Scene);
+
+		// a short work: it ends, its rewards buy the second slot
+		int stamina = KotodamaDataManager.u_chara.staminaMaxTime;
+		u_Work dance = start("レッスン", "ダンスレッスン");
+		Assert.True(KotodamaDataManager.u_chara.staminaMaxTime > stamina);
+		KotodamaDataManager.nowTime = dance.endTime;
+		Until(() => slots().StartsWith("ダンスレッスン お仕事が終わりました"));
+		Do("tap ダンスレッスン");
+		Assert.Equal(new[] { "item コイン60", "item 時短チケット1" }, rewards());
+		Assert.Equal("お仕事を入れられます | スケジュール枠を100コインで増やせます", slots());
+		Until(() => KotodamaDataManager.u_user.scheduleLimit == 2, "tap スケジュール枠を100コインで増やせます");
+		Assert.Equal(10, KotodamaDataManager.coin);
+		Assert.Equal("お仕事を入れられます | お仕事を入れられます | スケジュール枠を100コインで増やせます", slots());
+
+		// an hour's work ended by the time ticket; with none left the shop is offered, then the work is cancelled
+		start("レッスン", "ボイスレッスン");
+		Do("tap ボイスレッスン");
+		Until(() => Text(om.systemWindowCtrl.SystemLabel) == "時短チケットを使ってお仕事を終わらせますか？");
+		Do("tap OshigotoMain/systemWindowCtrl/SystemYes");
+		Until(() => slots().StartsWith("ボイスレッスン お仕事が終わりました"));
+		Do("tap ボイスレッスン");
+		Assert.Equal(new[] { "item マネー300" }, rewards());
+		u_Work voice = start("レッスン", "ボイスレッスン");
+		Do("tap ボイスレッスン");
+		toShopAndBack("時短チケットを持っていません。ショップへ行きますか？");
+		Do("tap ボイスレッスン");
+		Until(() => Text(om.systemWindowCtrl.SystemLabel) == "時短チケットを持っていません。ショップへ行きますか？");
+		Do("tap OshigotoMain/systemWindowCtrl/SystemNo");
+		Until(() => Text(om.systemWindowCtrl.SystemLabel) == "このお仕事をやめますか？");
+		Do("tap OshigotoMain/systemWindowCtrl/SystemYes");
+		Until(() => slots() == "お仕事を入れられます | お仕事を入れられます | スケジュール枠を100コインで増やせます");
+		Assert.DoesNotContain(KotodamaDataManager.getUser<u_Work>(), w => w.id == voice.id);
+
+		// the minigame of a work, played to its result being sent
+		u_Work tv = start("メディア", "テレビ収録");
+		GameMain main = SingletonMonoBehaviour<GameMain>.instance;
+		Do("tap テレビ収録");
+		Until(() => Scene == "minigame_title");
+		Btl2Main bm = null;
+		Until(() => (bm = One<Btl2Main>()) != null && bm.isStart);
+		Until(() => Scene == "minigame_result", bm.btl2Gobj.AutoPlayOn ? null : "tap autoButton");
+		Assert.Equal((tv.id, 7), (main.toMiniGame.workEndResult.u_workId, main.toMiniGame.workEndResult.gameId));
+		Assert.NotEqual(HttpSendData_work_EndMiniGame.Result.Failure, main.toMiniGame.workEndResult.result);
+
+		// at the next start: the stamina is spent, so a new work offers the shop; the work is over and its end opens the break story
+		Boot(dir);
+		Until(() => Scene == "title");
+		Until(() => Scene == "home", "tap homeButton");
+		Until(() => Scene == "oshigoto", "tap workButton");
+		om = One<OshigotoMain>();
+		Assert.Equal(0, KotodamaDataManager.stamina);
+		choose("お仕事を入れられます");
+		choose("レッスン");
+		Do("tap ダンスレッスン");
+		toShopAndBack("スタミナが足りません。ショップへ行きますか？");
+		Until(() => slots().StartsWith("テレビ収録 お仕事が終わりました"));
+		Do("tap テレビ収録");
+		Assert.Equal(new[] { "item マネー300" }, rewards());
+		Until(() => slots().StartsWith("テレビ収録 休憩イベントが起きています"));
+		Until(() => Scene == "adv", "tap テレビ収録");
+		SceneChangeAdv adv = SingletonMonoBehaviour<GameMain>.instance.toAdv;
+		Assert.Equal((tv.id, 90), (adv.WorkEventId, adv.AdvStoryId));
+	}
+
 	static WorkShowPrize Entry(WorkShowPrize.RewardKind kind, RewardWindowController2.ShowNumber at, int serif = 0, int lv = 0, int up = 0)
 	{
 		return new WorkShowPrize(kind, new u_Serif { serifId = serif, lv = lv, upLv = up }, (int)at);
@@ -395,41 +512,6 @@ public class ScreensTests
 		Assert.Equal(new[] { "point 3:7", "point 2:9", "item 1:3", "card 201", "dress 202+2", "fans 50", "level from 1" }, list.Select(e =>
 			e.uPoint != null ? "point " + e.uPoint.kind + ":" + e.uPoint.vol : e.uItem != null ? "item " + e.uItem.itemId + ":" + e.uItem.num : e.uSerif != null ? "card " + e.uSerif.serifId
 			: e.uDress != null ? "dress " + e.uDress.dressId + "+" + e.uDress.upLv : e.rewardKind == WorkShowPrize.RewardKind.PlayerExpUp ? "fans " + e.uChara.fan : "level from " + e.baseLv));
-	}
-
-	[Fact]
-	public void WorkRowsShowTheirPanelByModeAndState()
-	{
-		AtHome(NewDir(), Office());
-		m_Work work = KotodamaDataManager.getMst<m_Work>()[0];
-		var calls = new List<string>();
-		Func<WorkListMode, u_Work, WorkTopComponent> row = (mode, uw) => {
-			WorkTopComponent c = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("WorkTopList"))).GetComponent<WorkTopComponent>();
-			c.PanelEnd.transform.Find("LabelInfo").GetComponent<UiLabelTextId>().textId = 56001030;	// as the prefab holds them
-			c.PanelLock.transform.Find("LabelCount").GetComponent<UiLabelTextId>().textId = 56001040;
-			c.Init(mode, uw, work, (m, u) => calls.Add("click " + m), (m, u) => calls.Add("hold " + m));
-			return c;
-		};
-		Func<GameObject, string> says = panel => panel.activeSelf ? Text(panel.transform.Find("LabelTitle")) + " " + Text(panel.transform.Find("LabelInfo")) : "hidden";
-		u_Work uw = new u_Work { workId = 1, endTime = KotodamaDataManager.nowTime + 2 * 3600 + 60 };
-		WorkTopComponent c = row(WorkListMode.Work, uw);
-		Assert.Equal(WorkCalc.State.Now, c.workMode);
-		Assert.Equal("ダンスレッスン 残り2時間1分", says(c.PanelNow));
-		uw.endTime = KotodamaDataManager.nowTime;
-		Until(() => c.workMode == WorkCalc.State.End);	// the row looks again each second
-		Assert.Equal((WorkCalc.State.End, "hidden", "ダンスレッスン お仕事が終わりました"), (c.workMode, says(c.PanelNow), says(c.PanelEnd)));
-		uw.state = u_Work.State.DuringEvent;
-		Assert.Equal("ダンスレッスン 休憩イベントが起きています", says(row(WorkListMode.Work, uw).PanelEnd));
-		uw.state = u_Work.State.AllEnd;
-		Assert.Equal("ダンスレッスン 完了しました", says(row(WorkListMode.Work, uw).PanelEnd));
-		Assert.Equal("ダンスレッスン お仕事を入れられます", says(row(WorkListMode.Work, null).PanelWait));
-		Assert.Equal("スケジュール枠を10コインで増やせます", Text(row(WorkListMode.Lock, null).PanelLock.transform.Find("LabelCount")));
-		WorkTopComponent temp = row(WorkListMode.Temp, null);
-		Assert.True(temp.PanelTemp.activeSelf);
-		UICamera.Tap(temp.gameObject);
-		temp.gameObject.SendMessage("OnPress", true);
-		Frames(150);
-		Assert.Equal(new[] { "click Temp", "hold Temp" }, calls);
 	}
 
 	[Fact]

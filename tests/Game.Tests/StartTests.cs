@@ -214,6 +214,21 @@ public class StartTests
 	}
 
 	[Fact]
+	public void HomeMenuButtonsLeadToTheirScenesAndBack()
+	{
+		AtHome(NewDir(), Office());
+		foreach (var (button, scene, back) in new[] { ("cardButton", "card_general", "homeButton"), ("auditionButton", "audition", "homeButton"), ("leagueButton", "league", "homeButton"),
+			("shopButton", "shop", "homeButton"), ("storyButton", "story", "homeButton"), ("reportButton", "report", "homeButton"), ("workButton", "oshigoto", "backButton") }) {
+			Until(() => Scene == scene, "tap " + button);
+			Until(() => Scene == "home", "tap " + back);
+		}
+		// the room goes back where it was opened from
+		Other("着せ替え");
+		Until(() => Scene == "room");
+		Until(() => Scene == "home", "tap backBtn");
+	}
+
+	[Fact]
 	public void HomeOtherMenuEntriesLeadWhereTheirHandlersSay()
 	{
 		AtHome(NewDir(), Office());
