@@ -147,6 +147,7 @@ public static class Scenes
 			status.subParamLabelList = Items<UiLabelTextId>(status, "subParam", 8);
 			status.abilityIconYard = AbilityYard(status);
 			(status.pointWindow = Child<RoomStatusWindow>(status, "pointWindow")).typeGaugeList = Items<TypeGauge>(status.pointWindow, "typeGauge", 8);
+			costume.endSceneAction = status.UpdateSceneDisp;	// 着替えを終えたら状態の表示を新しく
 			// 窓の開け閉めはその窓の WindowController
 			status.pointWindowCtrl = status.pointWindow.gameObject.AddComponent<WindowController>();
 			info.abilityWindowCtrl = info.abilityWindow.gameObject.AddComponent<WindowController>();

@@ -204,6 +204,7 @@ public class CardTests
 		Do("tap SaveBtn");
 		Until(() => KotodamaDataManager.getUser<u_Coordi>().Exists(c => c.no == 0 && c.hairDressId == 204 && c.clotheDressId == 202));
 		Assert.Equal(204, KotodamaCommon.myDressSetList.NowDressSet.GetDress(DressBase.DressCategory.Hair).DressId);
+		Assert.Equal("+10", Text(One<RoomStatus>().addParamLabelList[1]));	// the status panel shows the saved dress's bonus
 		Do("tap costumeBtn", "tap DressListBtn");
 		Frames(2);
 		Do("tap dressSetWindow/saveBtn", "tap はい");
