@@ -25,15 +25,20 @@ public class HomeGameObject : MonoBehaviour
 	void Start()
 	{
 		KotodamaSound.PlayBGM(KotodamaSound.BgmList.BGM0001);
-		KotodamaCommon.uiTutorial.SceneStepOpen(GameSceneStep.HomeTop);
-		// 定期通信: 今日のログインボーナスを預かり、チュートリアル中でなければログインボーナス画面へ (チュートリアル中は終了時に TutorialSystem が呼ぶ)
+		KotodamaCommon.uiTutorial.SceneStepOpen(GameSceneStep.HomeTop, ToLoginBonus);
+		// 定期通信: 今日のログインボーナスを預かり、チュートリアル中でなければログインボーナス画面へ (ヘルプが開いていれば閉じてから。チュートリアル中は終了時に TutorialSystem が呼ぶ)
 		HomeHttpAccessor.home_Regular((HttpRecvData_home_Regular recv) => {
 			if (this == null) return 0;	// もうホームを離れている
 			GameMain.instance.toLoginBonus.Clear();
 			GameMain.instance.toLoginBonus.SetLoginBonus(recv);
-			if (TutorialSystem.LoginBonusCheck) GameMain.instance.CallSceneLoginBonus();
+			if (!TutorialSystem.IsWindowOpen) ToLoginBonus();
 			return 0;
 		});
+	}
+
+	void ToLoginBonus()
+	{
+		if (this != null && TutorialSystem.LoginBonusCheck) GameMain.instance.CallSceneLoginBonus();	// ホームを離れていれば出さない
 	}
 
 	void OtherOpen()

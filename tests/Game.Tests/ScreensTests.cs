@@ -234,7 +234,11 @@ public class ScreensTests
 	public void LoginBonusesPlayInPriorityOrderThenBack()
 	{
 		NewUserToTitle(NewDir());
-		Until(() => Scene == "loginbonus", "tap homeButton");
+		Until(() => Scene == "home" && GameMain.instance.toLoginBonus.recvData != null, "tap homeButton");
+		Frames(10);
+		Assert.Equal("home", Scene);	// the login bonus waits for home's help window to close
+		Do("tap scrBanner/rightButton");
+		Until(() => Scene == "loginbonus", "tap windowCtrl/closeButton");
 		LoginbonusGameObject g = One<LoginbonusGameObject>();
 		var played = new List<string>();
 		while (played.Count < 3) {

@@ -144,7 +144,9 @@ public class StartTests
 	internal static void AtHome(string dir, string office)
 	{
 		NewUser(dir, office);
-		Until(() => Scene == "loginbonus");
+		Until(() => TutorialSystem.IsWindowOpen);	// home's help first, then the login bonus
+		Do("tap scrBanner/rightButton");
+		Until(() => Scene == "loginbonus", "tap windowCtrl/closeButton");
 		Until(() => Scene == "home", "tap nextButton");
 	}
 	static void Other(string entry) { Do("tap otherOpenButton", "tap " + entry); }
