@@ -16,7 +16,8 @@ namespace UnityEngine
 
 		static readonly List<Scene> scenes = new List<Scene>();
 		static readonly List<Load> loads = new List<Load>();
-		static readonly List<string> loaded = new List<string>();
+		/// <summary>the loaded scenes, each with the root objects its load made (an additive scene is gone once they all are)</summary>
+		static readonly List<(string name, List<GameObject> roots)> loaded = new List<(string, List<GameObject>)>();
 		internal static bool quit;
 		static bool quitCalled;
 		internal static string resources;
@@ -29,7 +30,7 @@ namespace UnityEngine
 		public static bool QuitRequested { get { return quit; } }
 		/// <summary>an HTTP request (WWW) is under way: a runner that runs frames faster than real time may wait for it</summary>
 		public static bool Fetching { get { return WWW.fetching > 0; } }
-		public static string[] LoadedScenes { get { return loaded.ToArray(); } }
+		public static string[] LoadedScenes { get { return loaded.Where((l, i) => i == 0 || l.roots.Any(go => !go.dead)).Select(l => l.name).ToArray(); } }
 		public static IReadOnlyList<string> GuiTexts { get; private set; } = new string[0];
 		public static void PressGui(string text) { pressed.Add(text); }
 		/// <summary>text for the n-th GUI.TextField of the next frame (1 = the first drawn)</summary>
@@ -83,11 +84,11 @@ namespace UnityEngine
 					Application.loadedLevel = l.scene.index;
 					Application.loadedLevelName = l.scene.name;
 				}
-				loaded.Add(l.scene.name);
 				Engine.Hold();
 				int from = Engine.PendingCount, made = Engine.objects.Count;
 				try { l.scene.build(); }
 				catch (Exception e) { Debug.LogException(e); }
+				loaded.Add((l.scene.name, Engine.objects.Skip(made).Where(go => go.transform.parentT == null).ToList()));
 				// the scene file is not there: its objects are blanks that answer GetComponent/Find like placeholders
 				foreach (GameObject go in Engine.objects.Skip(made)) go.placeholder = true;
 				Engine.FillAdded(from);
