@@ -63,6 +63,7 @@ public static class Scenes
 		Add(GameScene.battle_title, () => Root<BattleTitleMain>());
 		Add(GameScene.battle2, () => {
 			Btl2Main main = Root<Btl2Main>();
+			main.gameObject.AddComponent<Btl2UiEffect>();	// 演出は Btl2Main と同じオブジェクトに (Awake が GetComponent で取る)
 			main.GetComponent<Btl2UiFieldCard>().cardYardList = Slots<CardYard>(main, "cardYard", 5);
 			main.GetComponent<Btl2UiFieldState>().stateList = Slots<Btl2UiFieldStateIcon>(main, "stateIcon", 5);
 			Btl2GameObject g = main.GetComponent<Btl2GameObject>();
@@ -219,9 +220,11 @@ public static class Scenes
 		Add(GameScene.option, () => {
 			OptionGameObject g = Root<OptionMain>().GetComponent<OptionGameObject>();
 			g.optionMain = (OptionMain)Last;
-			// 音量のつまみはスライダーの子 (つまみを横に動かすと値が動く)
+			// 音量のつまみはスライダーの子 (つまみを横に動かすと値が動く)。文字の速さのボタン (プレハブで ChangeSlow/Normal/FastTextSpeed につないである)
 			afterFill.Add(() => { g.bgmSliderButton.transform.SetParent(g.bgmSlider.transform, false); g.seSliderButton.transform.SetParent(g.seSlider.transform, false);
-				g.envSliderButton.transform.SetParent(g.envSlider.transform, false); g.voiceSliderButton.transform.SetParent(g.voiceSlider.transform, false); });
+				g.envSliderButton.transform.SetParent(g.envSlider.transform, false); g.voiceSliderButton.transform.SetParent(g.voiceSlider.transform, false);
+				EventDelegate.Add(g.slowButton.GetComponent<UIButton>().onClick, g.ChangeSlowTextSpeed); EventDelegate.Add(g.normalButton.GetComponent<UIButton>().onClick, g.ChangeNormalTextSpeed);
+				EventDelegate.Add(g.fastButton.GetComponent<UIButton>().onClick, g.ChangeFastTextSpeed); });
 		});
 		Add(GameScene.infomation, () => Root<InfomationMain>());
 		Add(GameScene.serial, () => Root<SerialMain>());

@@ -9,7 +9,6 @@ using Kotodama;
 [RequireComponent(typeof(Btl2Sound))]
 [RequireComponent(typeof(Btl2UiFieldState))]
 [RequireComponent(typeof(Btl2Rpc))]
-[RequireComponent(typeof(Btl2UiEffect))]
 public class Btl2Main : MonoBehaviour
 {
 	public enum Btl2Step

@@ -119,8 +119,6 @@ public class CardGeneralEtcList : SceneChildControll
 	}
 		
 
-	public override void StartSceneChild() { StartSceneChild(EtcMode); }
-
 	/// <summary>
 	/// シーンの切り替え時に通る関数
 	/// </summary>

@@ -102,9 +102,6 @@ public class OptionGameObject : MonoBehaviour
 
         EventDelegate.Add(backButton.onClick, optionMain.BackButtonClick);
         EventDelegate.Add(defaultButton.onClick, optionMain.DefaultButtonClick);
-        EventDelegate.Add(slowButton.GetComponent<UIButton>().onClick, ChangeSlowTextSpeed);
-        EventDelegate.Add(normalButton.GetComponent<UIButton>().onClick, ChangeNormalTextSpeed);
-        EventDelegate.Add(fastButton.GetComponent<UIButton>().onClick, ChangeFastTextSpeed);
 
         LoadOption();
         SetOptionParam();

@@ -112,7 +112,7 @@ public class StoryProgress : MonoBehaviour
 	{
 		foreach( var ms in StoryMasterData )
 		{
-			if( StoryUserData.Any( p=> p.storyId == ms.id && p.clearedTime == 0 ) == false ) { continue; }
+			if( StoryUserData.Any( p=> p.storyId == ms.scriptId && p.clearedTime == 0 ) == false ) { continue; }
 
 			return true;
 		}
@@ -135,7 +135,7 @@ public class StoryProgress : MonoBehaviour
 
         foreach( var ms in list )
 		{
-			if( StoryUserData.Any( p=> p.storyId == ms.id && p.clearedTime == 0 ) == false ) { continue; }
+			if( StoryUserData.Any( p=> p.storyId == ms.scriptId && p.clearedTime == 0 ) == false ) { continue; }
     
 			return ms;
 		}
