@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// ストア課金の橋渡し: ストアの購入 (レシート) をサーバに送って確認・付与し、付与されたら消費する
+/// ストア課金の橋渡し: ストアの購入 (レシート) をサーバに送って確認・付与する
 /// </summary>
 public class KotodamaPurchaseManager : SingletonMonoBehaviour<KotodamaPurchaseManager>
 {
@@ -45,7 +45,6 @@ public class KotodamaPurchaseManager : SingletonMonoBehaviour<KotodamaPurchaseMa
 		list.RemoveAt(0);
 		KotodamaHttpAccessor.Post(new HttpSendData_purchase_PurchaseAndroid { signedData = p.signedData, signature = p.signature },
 			(HttpRecvData_purchase_PurchaseAndroid recv) => {
-				if (recv.r == HttpRecvDataBase.RCode.Success) Store.Consume(p);
 				Verify(list, recv, on_finish);
 				return 0;
 			});

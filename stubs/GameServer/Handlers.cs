@@ -388,7 +388,6 @@ static class Handlers
 	}
 	// 課金: このサーバはストアの領収書を確かめられないので、いつも断る
 	public static HttpRecvData_purchase_PurchaseAndroid purchase_PurchaseAndroid(Player p, HttpSendData_purchase_PurchaseAndroid q) { return Check(new HttpRecvData_purchase_PurchaseAndroid(), false); }
-	public static HttpRecvData_purchase_PurchaseIos purchase_PurchaseIos(Player p, HttpSendData_purchase_PurchaseIos q) { return Check(new HttpRecvData_purchase_PurchaseIos(), false); }
 	#endregion
 
 	#region report (レポート・プレゼントボックス)

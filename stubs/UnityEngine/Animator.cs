@@ -58,7 +58,6 @@ namespace UnityEngine
 		T Get<T>(string name) { return parameters.TryGetValue(name, out object v) ? (T)v : default(T); }
 
 		public void SetTrigger(string name) { if (trigger != null) parameters[trigger] = false; trigger = name; parameters.Remove(name); Set(name, true); }
-		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void SetBool(string name, bool value) { Set(name, value); }
 		public void SetInteger(string name, int value) { Set(name, value); }
 		public void SetFloat(string name, float value) { Set(name, value); }

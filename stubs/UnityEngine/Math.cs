@@ -94,7 +94,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rnd = new System.Random();
-		public static int seed { set { rnd = new System.Random(value); } }
 		public static float value { get { return (float)rnd.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : rnd.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }

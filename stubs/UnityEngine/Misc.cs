@@ -61,5 +61,6 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Events
 {
+	/// <summary>uncalled: a namespace needs a type to exist, and LeagueComponent imports this one</summary>
 	public delegate void UnityAction();
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return EngineLoop.FixedDelta > 0 ? real : (float)clock.Elapsed.TotalSeconds; } }
 
 		internal static void Advance()
 		{

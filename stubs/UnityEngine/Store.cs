@@ -12,29 +12,16 @@ namespace UnityEngine
 
 	public static class Store
 	{
-		/// <summary>Only a test sets this: the store then takes payment and keeps the purchase until it is consumed.</summary>
-		public static bool Paid;
-
-		static readonly List<StorePurchase> owned = new List<StorePurchase>();
-
-		/// <summary>Purchases paid for and not consumed yet.</summary>
+		/// <summary>Purchases paid for and not consumed yet: none.</summary>
 		public static void QueryInventory(Action<List<StorePurchase>> done)
 		{
-			done(new List<StorePurchase>(owned));
+			done(new List<StorePurchase>());
 		}
 
-		/// <summary>Buys productId; done gets null when nothing was paid.</summary>
+		/// <summary>Buys productId; done gets null, as nothing is paid.</summary>
 		public static void Purchase(string productId, Action<StorePurchase> done)
 		{
-			if (!Paid) { done(null); return; }
-			StorePurchase p = new StorePurchase { productId = productId, signedData = "{\"productId\":\"" + productId + "\"}", signature = "" };
-			owned.Add(p);
-			done(p);
-		}
-
-		public static void Consume(StorePurchase purchase)
-		{
-			owned.Remove(purchase);
+			done(null);
 		}
 	}
 }
