@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 体のモーション。素体のアニメーターにコントローラー（リソース）を読み込み、モーションはトリガー名で再生する（30フレーム/秒）
+/// 体のモーション。素体のアニメーターにコントローラー（リソース）を読み込み、モーションはトリガー名で再生する（30フレーム/秒）。表情 (KotodamaAnimator2) も同じ読み込みと再生
 /// </summary>
 public class KotodamaAnimator : MonoBehaviour
 {
@@ -16,6 +16,9 @@ public class KotodamaAnimator : MonoBehaviour
 	/// </summary>
 	public bool IsStart { get { return isLoaded; } }
 
+	/// <summary>最初のモーションのトリガー</summary>
+	protected virtual string InitMotion { get { return INIT_MOTION; } }
+
 	public void SetAnimator(Animator anim, string controller_name)
 	{
 		animator = anim;
@@ -23,7 +26,7 @@ public class KotodamaAnimator : MonoBehaviour
 			if (!this) return;
 			animator.runtimeAnimatorController = res.obj as RuntimeAnimatorController;
 			isLoaded = true;
-			if (isInitRequest) PlayMotion(INIT_MOTION);
+			if (isInitRequest) PlayMotion(InitMotion);
 		});
 	}
 
@@ -33,7 +36,7 @@ public class KotodamaAnimator : MonoBehaviour
 	public void playInitMotion()
 	{
 		isInitRequest = true;
-		PlayMotion(INIT_MOTION);
+		PlayMotion(InitMotion);
 	}
 
 	public void PlayMotion(string trg_name) { if (isLoaded) animator.SetTrigger(trg_name); }

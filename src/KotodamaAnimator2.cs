@@ -3,35 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// 表情のモーション。表情はコピー用の体のアニメーターで再生し、頭から先のボーンの姿勢を毎フレーム素体へ写す
+/// 表情のモーション。表情はコピー用の体のアニメーターで再生し (読み込みと再生は KotodamaAnimator)、頭から先のボーンの姿勢を毎フレーム素体へ写す。
+/// 体の KotodamaAnimator より後に付ける (GetComponent&lt;KotodamaAnimator&gt; が体を取るように: KotodamaModel が Awake で付ける)
 /// </summary>
-public class KotodamaAnimator2 : MonoBehaviour
+public class KotodamaAnimator2 : KotodamaAnimator
 {
-	public const string INIT_MOTION = "FMT00000_00_trg";
+	public new const string INIT_MOTION = "FMT00000_00_trg";
 	const string HEAD_BONE = "bone_Head";
 
-	Animator animator;
-	bool isLoaded, isInitRequest;
 	List<KeyValuePair<Transform, Transform>> faceBoneList = new List<KeyValuePair<Transform, Transform>>();
 
-	public void SetAnimator(Animator anim, string controller_name)
-	{
-		animator = anim;
-		SingletonMonoBehaviour<ResourceLoader>.instance.LoadResourceAsync(controller_name, res => {
-			if (!this) return;
-			animator.runtimeAnimatorController = res.obj as RuntimeAnimatorController;
-			isLoaded = true;
-			if (isInitRequest) PlayMotion(INIT_MOTION);
-		});
-	}
-
-	public void playInitMotion()
-	{
-		isInitRequest = true;
-		PlayMotion(INIT_MOTION);
-	}
-
-	public void PlayMotion(string trg_name) { if (isLoaded) animator.SetTrigger(trg_name); }
+	protected override string InitMotion { get { return INIT_MOTION; } }
 
 	/// <summary>
 	/// コピー用の体の頭より先のボーンと、素体の同名のボーンを組にする
