@@ -169,11 +169,12 @@ public class StartTests
 		return Regex.Match(win.SystemLabel.text, "パスワード: (\\d+)").Groups[1].Value;
 	}
 
+	/// <summary>the take-over: a new device restores the user with the office name and password, and the first device is then told and quits</summary>
 	[Fact]
-	public void RestoreOnANewDeviceRefusesAWrongPassword()
+	public void TakeOverRefusesAWrongPasswordRestoresOnANewDeviceAndTellsTheFirst()
 	{
-		string office = Office();
-		AtHome(NewDir(), office);
+		string first = NewDir(), office = Office();
+		AtHome(first, office);
 		string pass = Password();
 		ToCreateUser(NewDir());
 		SystemWindowController win = One<CreateUserGameObject>().systemWindow;
@@ -184,6 +185,10 @@ public class StartTests
 		Do("tap OK");
 		Until(() => Scene == "title", "tap endBtn");
 		Assert.Equal(office, KotodamaDataManager.u_user.productionName);
+		Boot(first);
+		Until(() => One<UiHttpAccess>()?.systemWindow.SystemLabel.text == "このデータは別の端末に引き継がれました。");
+		Do("tap OK");
+		Assert.True(EngineLoop.QuitRequested);
 	}
 
 	[Fact]
@@ -233,17 +238,6 @@ public class StartTests
 			Do("tap windowControll/closeButton");
 			Until(() => One<WebViewObject>() == null);
 		}
-	}
-
-	[Fact]
-	public void WrongKeyFailsToDecode()
-	{
-		byte[] plain = CommonEncoder.utf2bin("{\"r\":0,\"serverTime\":1700000000}");
-		byte[] enc = CommonEncoder.Encrypt("COMMON_KEY_PLACEHOLDER", "COMMON_IV_PLACEHOLDER", CommonEncoder.Compress(plain));
-		Assert.Equal(plain, CommonEncoder.Decompress(CommonEncoder.Decrypt("COMMON_KEY_PLACEHOLDER", "COMMON_IV_PLACEHOLDER", enc)));
-		// KotodamaHttpServer.DecodeData under another user's key throws, so it tries the common key and then reads "de" as taken over
-		for (int i = 0; i < 20; i++)
-			Assert.ThrowsAny<Exception>(() => CommonEncoder.Decompress(CommonEncoder.Decrypt("other key " + i, "other iv", enc)));
 	}
 
 	[Fact]
