@@ -204,6 +204,7 @@ public class CardTests
 		Do("tap SaveBtn");
 		Until(() => KotodamaDataManager.getUser<u_Coordi>().Exists(c => c.no == 0 && c.hairDressId == 204 && c.clotheDressId == 202));
 		Assert.Equal(204, KotodamaCommon.myDressSetList.NowDressSet.GetDress(DressBase.DressCategory.Hair).DressId);
+		Assert.Equal("+10", Text(One<RoomStatus>().addParamLabelList[1]));	// the status panel shows the saved dress's bonus
 		Do("tap costumeBtn", "tap DressListBtn");
 		Frames(2);
 		Do("tap dressSetWindow/saveBtn", "tap はい");
@@ -214,7 +215,7 @@ public class CardTests
 		Until(() => !view.IsLoading && Models(view).Contains("CH02_MDL01_00001(Clone)"));
 		Do("tap NotSaveBtn");
 		Assert.Equal("保存せずに戻りますか？", Text(One<RoomCostumeChange>().systemWindowCtrl.SystemLabel));
-		Do("tap RoomCostumeChange/systemWindowCtrl/SystemYes");
+		Do("tap はい");
 		Until(() => !view.IsLoading && Models(view).Contains("CH02_MDL01_00002(Clone)"));
 		Assert.Equal(204, KotodamaCommon.myDressSetList.NowDressSet.GetDress(DressBase.DressCategory.Hair).DressId);
 		Assert.Equal(201, KotodamaCommon.myDressSetList.SelDressSet(2).GetDress(DressBase.DressCategory.Hair).DressId);

@@ -144,7 +144,9 @@ public class StartTests
 	internal static void AtHome(string dir, string office)
 	{
 		NewUser(dir, office);
-		Until(() => Scene == "loginbonus");
+		Until(() => TutorialSystem.IsWindowOpen);	// home's help first, then the login bonus
+		Do("tap scrBanner/rightButton");
+		Until(() => Scene == "loginbonus", "tap windowCtrl/closeButton");
 		Until(() => Scene == "home", "tap nextButton");
 	}
 	static void Other(string entry) { Do("tap otherOpenButton", "tap " + entry); }
@@ -167,11 +169,12 @@ public class StartTests
 		return Regex.Match(win.SystemLabel.text, "パスワード: (\\d+)").Groups[1].Value;
 	}
 
+	/// <summary>the take-over: a new device restores the user with the office name and password, and the first device is then told and quits</summary>
 	[Fact]
-	public void RestoreOnANewDeviceRefusesAWrongPassword()
+	public void TakeOverRefusesAWrongPasswordRestoresOnANewDeviceAndTellsTheFirst()
 	{
-		string office = Office();
-		AtHome(NewDir(), office);
+		string first = NewDir(), office = Office();
+		AtHome(first, office);
 		string pass = Password();
 		ToCreateUser(NewDir());
 		SystemWindowController win = One<CreateUserGameObject>().systemWindow;
@@ -182,6 +185,10 @@ public class StartTests
 		Do("tap OK");
 		Until(() => Scene == "title", "tap endBtn");
 		Assert.Equal(office, KotodamaDataManager.u_user.productionName);
+		Boot(first);
+		Until(() => One<UiHttpAccess>()?.systemWindow.SystemLabel.text == "このデータは別の端末に引き継がれました。");
+		Do("tap OK");
+		Assert.True(EngineLoop.QuitRequested);
 	}
 
 	[Fact]
@@ -246,17 +253,6 @@ public class StartTests
 			Do("tap windowControll/closeButton");
 			Until(() => One<WebViewObject>() == null);
 		}
-	}
-
-	[Fact]
-	public void WrongKeyFailsToDecode()
-	{
-		byte[] plain = CommonEncoder.utf2bin("{\"r\":0,\"serverTime\":1700000000}");
-		byte[] enc = CommonEncoder.Encrypt("COMMON_KEY_PLACEHOLDER", "COMMON_IV_PLACEHOLDER", CommonEncoder.Compress(plain));
-		Assert.Equal(plain, CommonEncoder.Decompress(CommonEncoder.Decrypt("COMMON_KEY_PLACEHOLDER", "COMMON_IV_PLACEHOLDER", enc)));
-		// KotodamaHttpServer.DecodeData under another user's key throws, so it tries the common key and then reads "de" as taken over
-		for (int i = 0; i < 20; i++)
-			Assert.ThrowsAny<Exception>(() => CommonEncoder.Decompress(CommonEncoder.Decrypt("other key " + i, "other iv", enc)));
 	}
 
 	[Fact]
