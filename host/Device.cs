@@ -63,24 +63,15 @@ public static class Device
 		Frame();
 	}
 
-	/// <summary>the active object of that name (or path; under a blank model a path gives its blank child), else the button holding a label showing that text (a label on a button first) outside the closed windows</summary>
+	/// <summary>the active object of that name (or path; under a blank model a path gives its blank child), else the button holding a label showing that text (a label on a button first)</summary>
 	static GameObject Find(string name)
 	{
 		int slash = name.IndexOf('/');
 		GameObject go = GameObject.Find(name) ?? (slash > 0 ? GameObject.Find(name.Substring(0, slash))?.transform.Find(name.Substring(slash + 1))?.gameObject : null);
 		if (go != null && go.activeInHierarchy) return go;
-		List<Transform> closed = Closed();
-		UILabel[] labels = Object.FindObjectsOfType<UILabel>().Where(l => l.text == name && !Under(l.transform, closed)).ToArray();
+		UILabel[] labels = Object.FindObjectsOfType<UILabel>().Where(l => l.text == name).ToArray();
 		return labels.Select(Button).FirstOrDefault(b => b != null) ?? labels.FirstOrDefault()?.gameObject;
 	}
-
-	/// <summary>the closed windows: a WindowController neither opening nor open, a system window last told to close (its close trigger set)</summary>
-	static List<Transform> Closed()
-	{
-		return Object.FindObjectsOfType<WindowController>().Where(w => w.windowState != WindowController.WindowState.OpenPlay && w.windowState != WindowController.WindowState.Open).Select(w => w.transform)
-			.Concat(Object.FindObjectsOfType<SystemWindowController>().Where(w => w.GetComponent<AnimatorPlayController>().GetBool("Wait_trg")).Select(w => w.transform)).ToList();
-	}
-	static bool Under(Transform t, List<Transform> parents) { for (; t != null; t = t.parent) if (parents.Contains(t)) return true; return false; }
 
 	/// <summary>the object holding the button the label is on, if any</summary>
 	static GameObject Button(UILabel label)

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Animator with stored parameters and a controller that plays no clips.
 // Every state is at its end (normalizedTime 1). A parameter change moves layer 0 to a new state for that frame
 // and the next two (so a change made between frames is seen in two frames), then back to "Base Layer.Wait" (tagged "Wait"). Layer 1 tours the tags the game hashes, one a frame, so tag waits end.
-// A trigger stays set until the next trigger (the transition it started is then taken).
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +21,6 @@ namespace UnityEngine
 		static readonly int wait = Hash("Base Layer.Wait"), sub = Hash("Sub Layer.Wait"), waitTag = Hash("Wait");
 		[NonSerialized] Dictionary<string, object> parameters = new Dictionary<string, object>();
 		[NonSerialized] int changes, changeFrame = -10;
-		[NonSerialized] string trigger;
 		public float speed = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController;
 
@@ -57,7 +55,7 @@ namespace UnityEngine
 		}
 		T Get<T>(string name) { return parameters.TryGetValue(name, out object v) ? (T)v : default(T); }
 
-		public void SetTrigger(string name) { if (trigger != null) parameters[trigger] = false; trigger = name; parameters.Remove(name); Set(name, true); }
+		public void SetTrigger(string name) { parameters.Remove(name); Set(name, true); }
 		public void SetBool(string name, bool value) { Set(name, value); }
 		public void SetInteger(string name, int value) { Set(name, value); }
 		public void SetFloat(string name, float value) { Set(name, value); }

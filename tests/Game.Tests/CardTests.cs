@@ -215,7 +215,7 @@ public class CardTests
 		Until(() => !view.IsLoading && Models(view).Contains("CH02_MDL01_00001(Clone)"));
 		Do("tap NotSaveBtn");
 		Assert.Equal("保存せずに戻りますか？", Text(One<RoomCostumeChange>().systemWindowCtrl.SystemLabel));
-		Do("tap はい");
+		Do("tap RoomCostumeChange/systemWindowCtrl/SystemYes");
 		Until(() => !view.IsLoading && Models(view).Contains("CH02_MDL01_00002(Clone)"));
 		Assert.Equal(204, KotodamaCommon.myDressSetList.NowDressSet.GetDress(DressBase.DressCategory.Hair).DressId);
 		Assert.Equal(201, KotodamaCommon.myDressSetList.SelDressSet(2).GetDress(DressBase.DressCategory.Hair).DressId);
