@@ -17,7 +17,24 @@ class ServerConf
 	public int newCharaStatusPoint;	// 新しいキャラが割り振れるステータスポイント
 	public Dictionary<string, int> serialCodes;	// シリアルコード -> m_SerialCate.id
 	public List<string> blockedSerialCodes;	// 止めたシリアルコード
-	public static readonly ServerConf conf = JsonMapper.ToObject<ServerConf>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "server.json")));
+	public string[] mainte;		// メンテナンス中ならそのお知らせ [0]:お知らせ [1]:メンテ時間 [2]:備考 (null: 受け付ける)
+	public string minAppVer;	// これより古いアプリには OldVerApp
+	public int mstTime;			// マスタの時刻 (0: data/m_*.json の一番新しい更新時刻)。これより古いマスタの端末には OldVerMst
+
+	static ServerConf loaded;
+	static DateTime loadedTime;
+	/// <summary>ファイルが変わればその次の通信から読み直す (動いているサーバのスイッチ)</summary>
+	public static ServerConf conf
+	{
+		get {
+			string file = Path.Combine(AppContext.BaseDirectory, "data", "server.json");
+			if (loaded == null || File.GetLastWriteTimeUtc(file) != loadedTime) {
+				loadedTime = File.GetLastWriteTimeUtc(file);
+				loaded = JsonMapper.ToObject<ServerConf>(File.ReadAllText(file));
+			}
+			return loaded;
+		}
+	}
 }
 
 class Player

@@ -117,11 +117,31 @@ public static class Program
 			}
 			if (p != null && q.tutoProgress != 0) p.user.tutoProgress = q.tutoProgress;
 		}
-		HttpRecvDataBase r = (HttpRecvDataBase)m.Invoke(null, new object[] { p, q });
+		HttpRecvDataBase r = Gate(m, q) ?? (HttpRecvDataBase)m.Invoke(null, new object[] { p, q });
 		if (p != null && r.r == HttpRecvDataBase.RCode.Success) p.Fill(r);
 		r.serverTime = Now;
 		byte[] enc = CommonEncoder.Encrypt(ky, iv, CommonEncoder.Compress(CommonEncoder.utf2bin(JsonMapper.ToJson(r))));
 		return Convert.ToBase64String(enc);
+	}
+
+	/// <summary>
+	/// メンテナンス中 (server.json の mainte: そのお知らせ)・minAppVer より古いアプリ・MstTime より古いマスタ (マスタを取る data_GetMstData は除く) は
+	/// 処理せずにその結果コード (どれでもなければ null)
+	/// </summary>
+	static HttpRecvDataBase Gate(MethodInfo m, HttpSendDataBase q)
+	{
+		ServerConf conf = ServerConf.conf;
+		SendDataHead head = (q == null ? null : q.httpDataHead) ?? new SendDataHead();
+		HttpRecvDataBase r = (HttpRecvDataBase)Activator.CreateInstance(m.ReturnType);
+		Version app;
+		if (conf.mainte != null) {
+			r.r = HttpRecvDataBase.RCode.Mainte;
+			r.errMsg = conf.mainte;
+		}
+		else if (q != null && (!Version.TryParse(head.appVer, out app) || app < Version.Parse(conf.minAppVer))) r.r = HttpRecvDataBase.RCode.OldVerApp;
+		else if (q != null && m.Name != "data_GetMstData" && head.mstTime < MstTime) r.r = HttpRecvDataBase.RCode.OldVerMst;
+		else return null;
+		return r;
 	}
 
 	/// <summary>マスタ全部 (data/m_*.json、"@server@" はこのサーバのアドレス)</summary>
@@ -133,5 +153,8 @@ public static class Program
 		}).ToArray();
 	}
 
-	public static int MstTime { get { return (int)new DateTimeOffset(Directory.GetFiles(DATA, "m_*.json").Max(f => File.GetLastWriteTimeUtc(f))).ToUnixTimeSeconds(); } }
+	public static int MstTime
+	{
+		get { return ServerConf.conf.mstTime != 0 ? ServerConf.conf.mstTime : (int)new DateTimeOffset(Directory.GetFiles(DATA, "m_*.json").Max(f => File.GetLastWriteTimeUtc(f))).ToUnixTimeSeconds(); }
+	}
 }
