@@ -480,13 +480,16 @@ static class Handlers
 	#endregion
 
 	#region shop
-	/// <summary>販売期間外・売り切れ (日・月・生涯の購入数)・アイテムの所持数上限・残高不足は断る。代金を取り、賞品セットを渡し、購入数を数える</summary>
+	/// <summary>
+	/// 販売期間外・売り切れ (日・月・生涯の購入数)・アイテムの所持数上限・残高不足は断る。代金 (確認ウィンドウと同じ: resourceVol に、
+	/// 賞品セット先頭のカード・衣装の所持レベルまでの m_ShopPriceReviDress.addVol) を取り、賞品セットを渡し、購入数を数える
+	/// </summary>
 	public static HttpRecvData_shop_Buy shop_Buy(Player p, HttpSendData_shop_Buy q)
 	{
 		m_ShopLineup ml = Mst<m_ShopLineup>().Find(x => x.id == q.shopLineupId);
 		HttpRecvData_shop_Buy r = new HttpRecvData_shop_Buy { shopLineupId = q.shopLineupId, pointKind = ml.resourceKind };
 		if ((ml.fromTime != 0 && Now < ml.fromTime) || (ml.toTime != 0 && ml.toTime <= Now)) return Check(r, false, RCode.OutOfPeriod);
-		u_Shop us = Shop(p, ml.id);
+		u_Shop us = p.d.u_shopArr.Find(x => x.shopLineupId == ml.id) ?? new u_Shop();
 		List<u_ShopBuyNum> nums = new List<u_ShopBuyNum>();
 		int[] max = { ml.maxInDay, ml.maxInMonth, ml.maxInLifetime };
 		string[] period = { "yyyyMMdd", "yyyyMM", "'all'" };
@@ -501,8 +504,13 @@ static class Handlers
 		}
 		int cap = Mst<m_GeneralSetting>()[0].maxItemNum;
 		if (Player.PrizeSet(ml.prizeSetId).Any(mp => mp.kind == (int)KotodamaIconKind.IconKind.Item && (p.d.u_itemArr.Find(x => x.itemId == mp.prm1)?.num ?? 0) + mp.prm2 > cap)) return Check(r, false);
-		if (!p.Pay(ml.resourceKind, ml.resourceVol)) return Check(r, false);
+		m_Prize first = Player.PrizeSet(ml.prizeSetId).FirstOrDefault();
+		int lv = first == null ? 0 : first.kind == (int)KotodamaIconKind.IconKind.Serif ? (p.d.u_serifArr.Find(x => x.serifId == first.prm1)?.lv ?? 0)
+			: first.kind == (int)KotodamaIconKind.IconKind.Dress ? (p.d.u_dressArr.Find(x => x.dressId == first.prm1)?.lv ?? 0) : 0;
+		m_ShopPriceReviDress rv = ml.shopPriceReviNo > 0 ? Mst<m_ShopPriceReviDress>().LastOrDefault(x => x.no == ml.shopPriceReviNo && x.lv <= lv) : null;
+		if (!p.Pay(ml.resourceKind, ml.resourceVol + (rv == null ? 0 : rv.addVol))) return Check(r, false);
 		foreach (u_ShopBuyNum bn in nums) bn.num++;
+		us = Shop(p, ml.id);
 		us.latestTime = Now;
 		r.u_shop = us;
 		r.u_shopBuyNumArr = nums;

@@ -158,7 +158,8 @@ class Player
 			int up = (ud == null) ? 0 : prm2;
 			if (ud == null) d.u_dressArr.Add(ud = new u_Dress { dressId = prm1 });
 			ud.lv += up;
-			s.u_dressArr = new List<u_Dress> { new u_Dress { dressId = prm1, lv = ud.lv, upLv = up } };
+			ud.upLv = up;
+			s.u_dressArr = new List<u_Dress> { Copy(ud) };
 			break;
 		case KotodamaIconKind.IconKind.Item:
 			Item(prm1).num += prm2;
@@ -206,11 +207,14 @@ class Player
 		}
 	}
 
+	/// <summary>記録の写し (報酬表示用、他人に見せる用)</summary>
+	static T Copy<T>(T o) { return (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null); }
+
 	/// <summary>他人に見せる u_User (鍵は除く)</summary>
 	public u_User Public
 	{
 		get {
-			u_User u = (u_User)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(user, null);
+			u_User u = Copy(user);
 			u.ky = u.iv = null;
 			return u;
 		}
