@@ -535,8 +535,13 @@ static class Handlers
 	{
 		u_Story st = p.d.u_storyArr.Find(x => x.storyId == q.storyId);
 		if (st == null) p.d.u_storyArr.Add(st = new u_Story { storyId = q.storyId, showableTime = Now, readableTime = Now });
-		if (st.clearedTime == 0) st.clearedTime = Now;
-		return new HttpRecvData_story_Clear { storyId = q.storyId, u_story = st, u_workId = q.u_workId };
+		HttpRecvData_story_Clear r = new HttpRecvData_story_Clear { storyId = q.storyId, u_story = st, u_workId = q.u_workId };
+		if (st.clearedTime != 0) return r;
+		st.clearedTime = Now;
+		// このクリアで解放されるストーリーが未読で並ぶ
+		List<int> released = p.ReleaseStories(s => s.needStoryId == q.storyId);
+		if (released.Count > 0) r.showPrizeStory = new List<ShowPrize> { new ShowPrize { newStoryIdArr = released } };
+		return r;
 	}
 	public static HttpRecvData_story_ClearedList story_ClearedList(Player p, HttpSendData_story_ClearedList q)
 	{

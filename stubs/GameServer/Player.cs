@@ -88,7 +88,7 @@ class Player
 			statusPoint = ServerConf.conf.newCharaStatusPoint };
 		d.u_charaArr.Add(uc);
 		// 前提の無いストーリーは最初から未読で並ぶ
-		d.u_storyArr.AddRange(Program.Mst<m_Story>().Where(s => s.charaId == chara_id && s.needStoryId == 0).Select(s => new u_Story { storyId = s.id, showableTime = Program.Now, readableTime = Program.Now }));
+		ReleaseStories(s => s.charaId == chara_id && s.needStoryId == 0);
 		m_Coordi co = Program.Mst<m_Coordi>().Find(c => c.id == mc.coordiId);
 		foreach (FieldInfo f in typeof(m_Coordi).GetFields().Where(f => f.Name.EndsWith("DressId") && (int)f.GetValue(co) != 0)) {
 			Give((int)KotodamaIconKind.IconKind.Dress, (int)f.GetValue(co), 0);
@@ -100,6 +100,14 @@ class Player
 			for (int no = 1; no <= gs.deckNum; no++) d.u_deckArr.Add(new u_Deck { charaId = chara_id, no = no, serifId = int.Parse(deck[i]) });
 		}
 		return uc;
+	}
+
+	/// <summary>合うストーリーを未読で並べる (返すのは新しく並んだID)</summary>
+	public List<int> ReleaseStories(Func<m_Story, bool> which)
+	{
+		List<int> ids = Program.Mst<m_Story>().Where(s => which(s) && !d.u_storyArr.Exists(x => x.storyId == s.id)).Select(s => s.id).ToList();
+		d.u_storyArr.AddRange(ids.Select(id => new u_Story { storyId = id, showableTime = Program.Now, readableTime = Program.Now }));
+		return ids;
 	}
 
 	public u_Point Point(int kind)
