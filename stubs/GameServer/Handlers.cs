@@ -244,6 +244,8 @@ static class Handlers
 			FieldInfo f = typeof(u_AuditionStat).GetField("clearedNum" + new[] { "Easy", "Normal", "Hard", "Extra" }[Math.Clamp(ma.difficulty, 1, 4) - 1]);
 			f.SetValue(p.d.u_auditionStat, (int)f.GetValue(p.d.u_auditionStat) + 1);
 		}
+		// リーグ戦の結果はリーグの記録に
+		if (ma.showCate == (int)m_Audition.ShowCate.Vs || ma.showCate == (int)m_Audition.ShowCate.VsEvent) LeagueResult(p, q.result);
 		return r;
 	}
 	#endregion
@@ -337,14 +339,18 @@ static class Handlers
 		return new HttpRecvData_league_BattleStart();
 	}
 	/// <summary>勝敗を数える (勝ちは1ポイント)</summary>
-	public static HttpRecvData_league_BattleEnd league_BattleEnd(Player p, HttpSendData_league_BattleEnd q)
+	static void LeagueResult(Player p, KotodamaSetting.BattleResult result)
 	{
 		u_League ul = p.d.u_league;
-		int win = q.result == KotodamaSetting.BattleResult.Win ? 1 : 0;
+		int win = result == KotodamaSetting.BattleResult.Win ? 1 : 0;
 		ul.winNumTotal += win;
 		ul.loseNumTotal += 1 - win;
 		ul.pointTotal += win; ul.pointWeek1 += win; ul.pointDay1 += win;
 		ul.lastBattleTime = Now;
+	}
+	public static HttpRecvData_league_BattleEnd league_BattleEnd(Player p, HttpSendData_league_BattleEnd q)
+	{
+		LeagueResult(p, q.result);
 		return new HttpRecvData_league_BattleEnd { result = q.result };
 	}
 	public static HttpRecvData_league_Ranking league_Ranking(Player p, HttpSendData_league_Ranking q)
