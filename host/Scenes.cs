@@ -76,6 +76,7 @@ public static class Scenes
 		Add(GameScene.battle_result, () => {
 			// 結果の3つのパネルは閉じておく (BattleResultGameObject が今の分だけ開く)
 			BattleResultGameObject g = Root<BattleResultMain>().GetComponent<BattleResultGameObject>();
+			(g.resultAudition = Child<BattleResultAudition>(g, "resultAudition")).rewardCtrl2 = RewardWindow(g.resultAudition);	// 報酬の数のラベル
 			afterFill.Add(() => { g.resultAudition.gameObject.SetActive(false); g.resultLeague.gameObject.SetActive(false); g.resultTutorial.gameObject.SetActive(false); });
 		});
 		Add(GameScene.league, () => {

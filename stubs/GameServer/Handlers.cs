@@ -243,7 +243,13 @@ static class Handlers
 			ua.clearedTime = Now;
 			FieldInfo f = typeof(u_AuditionStat).GetField("clearedNum" + new[] { "Easy", "Normal", "Hard", "Extra" }[Math.Clamp(ma.difficulty, 1, 4) - 1]);
 			f.SetValue(p.d.u_auditionStat, (int)f.GetValue(p.d.u_auditionStat) + 1);
+			// 初クリアで開くオーディションと、読めるようになる (並んでいる) ストーリー
+			ShowPrize open = new ShowPrize { newAutidionIdArr = Mst<m_Audition>().Where(a => a.needAuditionId == ma.id).Select(a => a.id).ToList(),
+				newReadableStoryIdArr = p.d.u_storyArr.Where(s => Mst<m_Story>().Exists(x => x.id == s.storyId && x.charaId == p.user.charaId && x.needAuditionId == ma.id)).Select(s => s.storyId).ToList() };
+			if (open.newAutidionIdArr.Count + open.newReadableStoryIdArr.Count > 0) r.showPrizeAudition = new List<ShowPrize> { open };
 		}
+		// キャラの人気と絆は使ったスタミナ (m_Audition.pointVol) の分
+		if (ma.pointKind == (int)KotodamaIconKind.IconKind.Stamina && ma.pointVol > 0) r.showPrizeCommon = new List<ShowPrize> { new ShowPrize { u_chara = p.Grow(ma.pointVol, ma.pointVol) } };
 		// リーグ戦の結果はリーグの記録に
 		if (ma.showCate == (int)m_Audition.ShowCate.Vs || ma.showCate == (int)m_Audition.ShowCate.VsEvent) LeagueResult(p, q.result);
 		return r;

@@ -110,6 +110,25 @@ class Player
 		return ids;
 	}
 
+	/// <summary>
+	/// 選択中キャラに人気 (経験値) と絆を足し、累計の m_CharaLv.nextFunNum / m_RerashipLv.exp に届いたらレベルを上げる
+	/// (絆はそのキャラレベルの maxRelashipLv まで)。返すのは変化した分 (報酬表示の u_chara)
+	/// </summary>
+	public u_Chara Grow(int fan, int bond)
+	{
+		u_Chara c = chara, up = new u_Chara { charaId = c.charaId, fan = fan, relashipExp = bond };
+		List<m_CharaLv> lvs = Program.Mst<m_CharaLv>();
+		List<m_RerashipLv> bonds = Program.Mst<m_RerashipLv>();
+		c.fan += fan;
+		c.relashipExp += bond;
+		for (m_CharaLv l; (l = lvs.Find(x => x.id == c.lv)).nextFunNum > 0 && c.fan >= l.nextFunNum && lvs.Exists(x => x.id == c.lv + 1); up.lv++) c.lv++;
+		m_CharaLv now = lvs.Find(x => x.id == c.lv);
+		up.maxStamina = now.maxStamina - c.maxStamina;
+		c.maxStamina = now.maxStamina;
+		for (m_RerashipLv b; c.relashipLv < now.maxRelashipLv && (b = bonds.Find(x => x.id == c.relashipLv)) != null && b.exp > 0 && c.relashipExp >= b.exp; up.relashipLv++) c.relashipLv++;
+		return up;
+	}
+
 	public u_Point Point(int kind)
 	{
 		u_Point pt = d.u_pointArr.Find(x => x.kind == kind);
@@ -159,7 +178,16 @@ class Player
 			if (us == null) d.u_serifArr.Add(us = new u_Serif { serifId = prm1, lv = Math.Max(prm2, 1), regTime = Program.Now, isNew = true });
 			us.num++;
 			us.getNum++;
-			s.u_serifArr = new List<u_Serif> { us };
+			if (us.num > 1) {
+				// 持っているカードは枚数が m_SerifGrow.nextSerifNum に届くとレベルが上がる。成長表の最高レベルで届いた枚数は限界突破
+				List<m_SerifGrow> grow = Program.Mst<m_SerifGrow>().FindAll(g => g.type == Program.Mst<m_Serif>().Find(x => x.id == prm1).serifGrowType);
+				m_SerifGrow now = grow.Find(g => g.lv == us.lv);
+				bool reached = now != null && us.num >= now.nextSerifNum;
+				us.upLv = (reached && grow.Exists(g => g.lv == us.lv + 1)) ? 1 : 0;
+				us.isBreak = (reached && us.upLv == 0) ? 1 : 0;
+				us.lv += us.upLv;
+			}
+			s.u_serifArr = new List<u_Serif> { Copy(us) };
 			break;
 		case KotodamaIconKind.IconKind.Dress:
 			u_Dress ud = d.u_dressArr.Find(x => x.dressId == prm1);
@@ -168,6 +196,9 @@ class Player
 			ud.lv += up;
 			ud.upLv = up;
 			s.u_dressArr = new List<u_Dress> { Copy(ud) };
+			break;
+		case KotodamaIconKind.IconKind.Exp:
+			s.u_chara = Grow(prm2, 0);
 			break;
 		case KotodamaIconKind.IconKind.Item:
 			Item(prm1).num += prm2;

@@ -97,7 +97,7 @@ public class CardTests
 		CardViewControll view = One<CardGeneralCardList>().cvCtrl;
 		string sf = "uiCardList/cvCtrl/SortFilterScript/";
 		Do("tap uiCardList/cvCtrl/SortFilterOpenBtn", "tap " + sf + "sortScoreCostOnOff/Off", "tap " + sf + "sortDescOnOff/On", "tap " + sf + "filterBlueOnOff/Off", "tap " + sf + "closeButton");
-		Until(() => Text(view.CardNumLabel) == "表示 6/全18種");
+		Until(() => Text(view.CardNumLabel) == "表示 6/全21種");
 		Frames(10);
 		List<Card> shown = view.GetComponentsInChildren<CardYard>().Select(y => y.card).ToList();
 		Assert.All(shown, c => Assert.Equal(CardBase.Attribute.Blue, c.Attr));
@@ -105,7 +105,7 @@ public class CardTests
 		To("backButton", Step.Top);
 		To("カード一覧", Step.CardList);
 		Assert.Equal("スコア/コスト順", Text(view.SortFilterOpenLabel));
-		Until(() => Text(view.CardNumLabel) == "表示 6/全18種");
+		Until(() => Text(view.CardNumLabel) == "表示 6/全21種");
 		Pick(view, 306);
 		Do("tap windowSafeBtn");
 		Assert.Equal("ロックを外す", Text(One<CardGeneralCardList>().windowSafeBtnLabel));
