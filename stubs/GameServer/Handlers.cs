@@ -243,7 +243,15 @@ static class Handlers
 			ua.clearedTime = Now;
 			FieldInfo f = typeof(u_AuditionStat).GetField("clearedNum" + new[] { "Easy", "Normal", "Hard", "Extra" }[Math.Clamp(ma.difficulty, 1, 4) - 1]);
 			f.SetValue(p.d.u_auditionStat, (int)f.GetValue(p.d.u_auditionStat) + 1);
+			// 初クリアで開くオーディションと、読めるようになる (並んでいる) ストーリー
+			ShowPrize open = new ShowPrize { newAutidionIdArr = Mst<m_Audition>().Where(a => a.needAuditionId == ma.id).Select(a => a.id).ToList(),
+				newReadableStoryIdArr = p.d.u_storyArr.Where(s => Mst<m_Story>().Exists(x => x.id == s.storyId && x.charaId == p.user.charaId && x.needAuditionId == ma.id)).Select(s => s.storyId).ToList() };
+			if (open.newAutidionIdArr.Count + open.newReadableStoryIdArr.Count > 0) r.showPrizeAudition = new List<ShowPrize> { open };
 		}
+		// キャラの人気と絆は使ったスタミナ (m_Audition.pointVol) の分
+		if (ma.pointKind == (int)KotodamaIconKind.IconKind.Stamina && ma.pointVol > 0) r.showPrizeCommon = new List<ShowPrize> { new ShowPrize { u_chara = p.Grow(ma.pointVol, ma.pointVol) } };
+		// リーグ戦の結果はリーグの記録に
+		if (ma.showCate == (int)m_Audition.ShowCate.Vs || ma.showCate == (int)m_Audition.ShowCate.VsEvent) LeagueResult(p, q.result);
 		return r;
 	}
 	#endregion
@@ -337,14 +345,18 @@ static class Handlers
 		return new HttpRecvData_league_BattleStart();
 	}
 	/// <summary>勝敗を数える (勝ちは1ポイント)</summary>
-	public static HttpRecvData_league_BattleEnd league_BattleEnd(Player p, HttpSendData_league_BattleEnd q)
+	static void LeagueResult(Player p, KotodamaSetting.BattleResult result)
 	{
 		u_League ul = p.d.u_league;
-		int win = q.result == KotodamaSetting.BattleResult.Win ? 1 : 0;
+		int win = result == KotodamaSetting.BattleResult.Win ? 1 : 0;
 		ul.winNumTotal += win;
 		ul.loseNumTotal += 1 - win;
 		ul.pointTotal += win; ul.pointWeek1 += win; ul.pointDay1 += win;
 		ul.lastBattleTime = Now;
+	}
+	public static HttpRecvData_league_BattleEnd league_BattleEnd(Player p, HttpSendData_league_BattleEnd q)
+	{
+		LeagueResult(p, q.result);
 		return new HttpRecvData_league_BattleEnd { result = q.result };
 	}
 	public static HttpRecvData_league_Ranking league_Ranking(Player p, HttpSendData_league_Ranking q)
@@ -479,13 +491,16 @@ static class Handlers
 	#endregion
 
 	#region shop
-	/// <summary>販売期間外・売り切れ (日・月・生涯の購入数)・アイテムの所持数上限・残高不足は断る。代金を取り、賞品セットを渡し、購入数を数える</summary>
+	/// <summary>
+	/// 販売期間外・売り切れ (日・月・生涯の購入数)・アイテムの所持数上限・残高不足は断る。代金 (確認ウィンドウと同じ: resourceVol に、
+	/// 賞品セット先頭のカード・衣装の所持レベルまでの m_ShopPriceReviDress.addVol) を取り、賞品セットを渡し、購入数を数える
+	/// </summary>
 	public static HttpRecvData_shop_Buy shop_Buy(Player p, HttpSendData_shop_Buy q)
 	{
 		m_ShopLineup ml = Mst<m_ShopLineup>().Find(x => x.id == q.shopLineupId);
 		HttpRecvData_shop_Buy r = new HttpRecvData_shop_Buy { shopLineupId = q.shopLineupId, pointKind = ml.resourceKind };
 		if ((ml.fromTime != 0 && Now < ml.fromTime) || (ml.toTime != 0 && ml.toTime <= Now)) return Check(r, false, RCode.OutOfPeriod);
-		u_Shop us = Shop(p, ml.id);
+		u_Shop us = p.d.u_shopArr.Find(x => x.shopLineupId == ml.id) ?? new u_Shop();
 		List<u_ShopBuyNum> nums = new List<u_ShopBuyNum>();
 		int[] max = { ml.maxInDay, ml.maxInMonth, ml.maxInLifetime };
 		string[] period = { "yyyyMMdd", "yyyyMM", "'all'" };
@@ -500,8 +515,13 @@ static class Handlers
 		}
 		int cap = Mst<m_GeneralSetting>()[0].maxItemNum;
 		if (Player.PrizeSet(ml.prizeSetId).Any(mp => mp.kind == (int)KotodamaIconKind.IconKind.Item && (p.d.u_itemArr.Find(x => x.itemId == mp.prm1)?.num ?? 0) + mp.prm2 > cap)) return Check(r, false);
-		if (!p.Pay(ml.resourceKind, ml.resourceVol)) return Check(r, false);
+		m_Prize first = Player.PrizeSet(ml.prizeSetId).FirstOrDefault();
+		int lv = first == null ? 0 : first.kind == (int)KotodamaIconKind.IconKind.Serif ? (p.d.u_serifArr.Find(x => x.serifId == first.prm1)?.lv ?? 0)
+			: first.kind == (int)KotodamaIconKind.IconKind.Dress ? (p.d.u_dressArr.Find(x => x.dressId == first.prm1)?.lv ?? 0) : 0;
+		m_ShopPriceReviDress rv = ml.shopPriceReviNo > 0 ? Mst<m_ShopPriceReviDress>().LastOrDefault(x => x.no == ml.shopPriceReviNo && x.lv <= lv) : null;
+		if (!p.Pay(ml.resourceKind, ml.resourceVol + (rv == null ? 0 : rv.addVol))) return Check(r, false);
 		foreach (u_ShopBuyNum bn in nums) bn.num++;
+		us = Shop(p, ml.id);
 		us.latestTime = Now;
 		r.u_shop = us;
 		r.u_shopBuyNumArr = nums;
@@ -526,8 +546,13 @@ static class Handlers
 	{
 		u_Story st = p.d.u_storyArr.Find(x => x.storyId == q.storyId);
 		if (st == null) p.d.u_storyArr.Add(st = new u_Story { storyId = q.storyId, showableTime = Now, readableTime = Now });
-		if (st.clearedTime == 0) st.clearedTime = Now;
-		return new HttpRecvData_story_Clear { storyId = q.storyId, u_story = st, u_workId = q.u_workId };
+		HttpRecvData_story_Clear r = new HttpRecvData_story_Clear { storyId = q.storyId, u_story = st, u_workId = q.u_workId };
+		if (st.clearedTime != 0) return r;
+		st.clearedTime = Now;
+		// このクリアで解放されるストーリーが未読で並ぶ
+		List<int> released = p.ReleaseStories(s => s.needStoryId == q.storyId);
+		if (released.Count > 0) r.showPrizeStory = new List<ShowPrize> { new ShowPrize { newStoryIdArr = released } };
+		return r;
 	}
 	public static HttpRecvData_story_ClearedList story_ClearedList(Player p, HttpSendData_story_ClearedList q)
 	{

@@ -17,8 +17,26 @@ class ServerConf
 	public int newCharaStatusPoint;	// 新しいキャラが割り振れるステータスポイント
 	public Dictionary<string, int> serialCodes;	// シリアルコード -> m_SerialCate.id
 	public List<string> blockedSerialCodes;	// 止めたシリアルコード
+	public string[] mainte;		// メンテナンス中ならそのお知らせ [0]:お知らせ [1]:メンテ時間 [2]:備考 (null: 受け付ける)
+	public string minAppVer;	// これより古いアプリには OldVerApp
+	public int mstTime;			// マスタの時刻 (0: data/m_*.json の一番新しい更新時刻)。これより古いマスタの端末には OldVerMst
+
 	public Dictionary<string, WorkConf> works;	// m_Work.id -> お仕事の中身
-	public static readonly ServerConf conf = JsonMapper.ToObject<ServerConf>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "server.json")));
+
+	static ServerConf loaded;
+	static DateTime loadedTime;
+	/// <summary>ファイルが変わればその次の通信から読み直す (動いているサーバのスイッチ)</summary>
+	public static ServerConf conf
+	{
+		get {
+			string file = Path.Combine(AppContext.BaseDirectory, "data", "server.json");
+			if (loaded == null || File.GetLastWriteTimeUtc(file) != loadedTime) {
+				loadedTime = File.GetLastWriteTimeUtc(file);
+				loaded = JsonMapper.ToObject<ServerConf>(File.ReadAllText(file));
+			}
+			return loaded;
+		}
+	}
 }
 
 /// <summary>お仕事の所要秒数、終わったときの報酬 (m_PrizeSet.no)、その後の休憩イベント (m_Story.id、0: なし)</summary>
@@ -78,7 +96,7 @@ class Player
 			statusPoint = ServerConf.conf.newCharaStatusPoint };
 		d.u_charaArr.Add(uc);
 		// 前提の無いストーリーは最初から未読で並ぶ
-		d.u_storyArr.AddRange(Program.Mst<m_Story>().Where(s => s.charaId == chara_id && s.needStoryId == 0).Select(s => new u_Story { storyId = s.id, showableTime = Program.Now, readableTime = Program.Now }));
+		ReleaseStories(s => s.charaId == chara_id && s.needStoryId == 0);
 		m_Coordi co = Program.Mst<m_Coordi>().Find(c => c.id == mc.coordiId);
 		foreach (FieldInfo f in typeof(m_Coordi).GetFields().Where(f => f.Name.EndsWith("DressId") && (int)f.GetValue(co) != 0)) {
 			Give((int)KotodamaIconKind.IconKind.Dress, (int)f.GetValue(co), 0);
@@ -90,6 +108,33 @@ class Player
 			for (int no = 1; no <= gs.deckNum; no++) d.u_deckArr.Add(new u_Deck { charaId = chara_id, no = no, serifId = int.Parse(deck[i]) });
 		}
 		return uc;
+	}
+
+	/// <summary>合うストーリーを未読で並べる (返すのは新しく並んだID)</summary>
+	public List<int> ReleaseStories(Func<m_Story, bool> which)
+	{
+		List<int> ids = Program.Mst<m_Story>().Where(s => which(s) && !d.u_storyArr.Exists(x => x.storyId == s.id)).Select(s => s.id).ToList();
+		d.u_storyArr.AddRange(ids.Select(id => new u_Story { storyId = id, showableTime = Program.Now, readableTime = Program.Now }));
+		return ids;
+	}
+
+	/// <summary>
+	/// 選択中キャラに人気 (経験値) と絆を足し、累計の m_CharaLv.nextFunNum / m_RerashipLv.exp に届いたらレベルを上げる
+	/// (絆はそのキャラレベルの maxRelashipLv まで)。返すのは変化した分 (報酬表示の u_chara)
+	/// </summary>
+	public u_Chara Grow(int fan, int bond)
+	{
+		u_Chara c = chara, up = new u_Chara { charaId = c.charaId, fan = fan, relashipExp = bond };
+		List<m_CharaLv> lvs = Program.Mst<m_CharaLv>();
+		List<m_RerashipLv> bonds = Program.Mst<m_RerashipLv>();
+		c.fan += fan;
+		c.relashipExp += bond;
+		for (m_CharaLv l; (l = lvs.Find(x => x.id == c.lv)).nextFunNum > 0 && c.fan >= l.nextFunNum && lvs.Exists(x => x.id == c.lv + 1); up.lv++) c.lv++;
+		m_CharaLv now = lvs.Find(x => x.id == c.lv);
+		up.maxStamina = now.maxStamina - c.maxStamina;
+		c.maxStamina = now.maxStamina;
+		for (m_RerashipLv b; c.relashipLv < now.maxRelashipLv && (b = bonds.Find(x => x.id == c.relashipLv)) != null && b.exp > 0 && c.relashipExp >= b.exp; up.relashipLv++) c.relashipLv++;
+		return up;
 	}
 
 	public u_Point Point(int kind)
@@ -141,14 +186,27 @@ class Player
 			if (us == null) d.u_serifArr.Add(us = new u_Serif { serifId = prm1, lv = Math.Max(prm2, 1), regTime = Program.Now, isNew = true });
 			us.num++;
 			us.getNum++;
-			s.u_serifArr = new List<u_Serif> { us };
+			if (us.num > 1) {
+				// 持っているカードは枚数が m_SerifGrow.nextSerifNum に届くとレベルが上がる。成長表の最高レベルで届いた枚数は限界突破
+				List<m_SerifGrow> grow = Program.Mst<m_SerifGrow>().FindAll(g => g.type == Program.Mst<m_Serif>().Find(x => x.id == prm1).serifGrowType);
+				m_SerifGrow now = grow.Find(g => g.lv == us.lv);
+				bool reached = now != null && us.num >= now.nextSerifNum;
+				us.upLv = (reached && grow.Exists(g => g.lv == us.lv + 1)) ? 1 : 0;
+				us.isBreak = (reached && us.upLv == 0) ? 1 : 0;
+				us.lv += us.upLv;
+			}
+			s.u_serifArr = new List<u_Serif> { Copy(us) };
 			break;
 		case KotodamaIconKind.IconKind.Dress:
 			u_Dress ud = d.u_dressArr.Find(x => x.dressId == prm1);
 			int up = (ud == null) ? 0 : prm2;
 			if (ud == null) d.u_dressArr.Add(ud = new u_Dress { dressId = prm1 });
 			ud.lv += up;
-			s.u_dressArr = new List<u_Dress> { new u_Dress { dressId = prm1, lv = ud.lv, upLv = up } };
+			ud.upLv = up;
+			s.u_dressArr = new List<u_Dress> { Copy(ud) };
+			break;
+		case KotodamaIconKind.IconKind.Exp:
+			s.u_chara = Grow(prm2, 0);
 			break;
 		case KotodamaIconKind.IconKind.Item:
 			Item(prm1).num += prm2;
@@ -196,11 +254,14 @@ class Player
 		}
 	}
 
+	/// <summary>記録の写し (報酬表示用、他人に見せる用)</summary>
+	static T Copy<T>(T o) { return (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null); }
+
 	/// <summary>他人に見せる u_User (鍵は除く)</summary>
 	public u_User Public
 	{
 		get {
-			u_User u = (u_User)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(user, null);
+			u_User u = Copy(user);
 			u.ky = u.iv = null;
 			return u;
 		}
