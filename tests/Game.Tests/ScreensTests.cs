@@ -372,9 +372,10 @@ public class ScreensTests
 		AtHome(dir, Office());
 		Until(() => Scene == "oshigoto", "tap workButton");
 		OshigotoMain om = One<OshigotoMain>();
-		// each slot as its open panel's labels say (title, then info)
-		Func<string> slots = () => string.Join(" | ", om.workScrollView.ItemList.Select(o => string.Join(" ", o.GetComponentsInChildren<UILabel>().OrderByDescending(l => l.name).Select(l => l.text))));
-		Func<string> shown = () => string.Join(" | ", om.selectScrollView.ItemList.Where(o => o.activeInHierarchy).Select(o => string.Join(" ", o.GetComponentsInChildren<UILabel>().Select(l => l.text))));
+		// an item as its shown labels say (title, then info); the slots, and the shown choices
+		Func<GameObject, string> says = o => string.Join(" ", o.GetComponentsInChildren<UILabel>().OrderByDescending(l => l.name).Select(l => l.text));
+		Func<string> slots = () => string.Join(" | ", om.workScrollView.ItemList.Select(says));
+		Func<string> shown = () => string.Join(" | ", om.selectScrollView.ItemList.Where(o => o.activeInHierarchy).Select(says));
 		Func<string, string> choose = tap => {
 			string before = shown();
 			Until(() => shown() != before, "tap " + tap);
