@@ -236,9 +236,8 @@ public static class Scenes
 			OshigotoMain main = Root<OshigotoMain>();
 			main.rewardWindow = RewardWindow(main);
 			afterFill.Add(() => {
-				// 枠のパネルは閉じておく (WorkTopComponent が今の分だけ開く)。空き枠・未解放枠・終了の文言はプレハブの textId
+				// 空き枠・未解放枠・終了の文言はプレハブの textId
 				WorkTopComponent slot = Prefab<WorkTopComponent>("WorkTopComponent");
-				foreach (GameObject panel in new[] { slot.PanelEnd, slot.PanelNow, slot.PanelWait, slot.PanelTemp, slot.PanelLock }) panel.SetActive(false);
 				slot.PanelTemp.transform.Find("LabelInfo").GetComponent<UiLabelTextId>().textId = 56001032;
 				slot.PanelLock.transform.Find("LabelCount").GetComponent<UiLabelTextId>().textId = 56001040;
 				slot.PanelEnd.transform.Find("LabelInfo").GetComponent<UiLabelTextId>().textId = 56001030;
@@ -246,8 +245,9 @@ public static class Scenes
 				Prefab<UIButton>("WorkCategoryItem"); Prefab<UIButton>("WorkSelectItem");
 			});
 		});
+		Add(GameScene.minigame_result, () => { MiniGameResultMain main = Root<MiniGameResultMain>(); main.rewardWindow = RewardWindow(main); });
 		// 中身のコードが src に無いシーン: 読み込むだけ (デバッグメニューで戻る)
-		foreach (GameScene s in new[] { GameScene.gacha, GameScene.adv, GameScene.minigame_result, GameScene.manager, GameScene.create_character })
+		foreach (GameScene s in new[] { GameScene.gacha, GameScene.adv, GameScene.manager, GameScene.create_character })
 			Add(s, () => { });
 	}
 

@@ -76,7 +76,7 @@ public class OshigotoMain : MonoBehaviour
 			OpenCategory();
 			break;
 		case WorkListMode.Lock:
-			if (KotodamaDataManager.coin < KotodamaDataManager.m_general.scheduleLimitUpPrice) {
+			if (!KotodamaIconKind.CheckCoin(KotodamaDataManager.m_general.scheduleLimitUpPrice)) {
 				systemWindowCtrl.SystemWindowOpen(TEXT_NO_COIN);
 			} else {
 				KotodamaHttpAccessor.work_UpScheduleLimit(OnFinishwork);
@@ -98,11 +98,15 @@ public class OshigotoMain : MonoBehaviour
 		}
 	}
 
-	/// <summary>作業中: ミニゲームのあるお仕事はミニゲームへ。他は時短アイテムを使うか (無ければショップへ行くか)、使わなければやめるかを聞く</summary>
+	/// <summary>作業中: ミニゲームのあるお仕事はミニゲームへ (払えなければショップへ行くかを聞く)。他は時短アイテムを使うか (無ければショップへ行くか)、使わなければやめるかを聞く</summary>
 	void NowClick(u_Work uw)
 	{
 		m_Audition game = AuditionCalc.mAudition2Id(Master(uw).gameId);
 		if (game != null) {
+			if (!KotodamaIconKind.CheckIconItem(game.pointKind, 0, game.pointVol)) {
+				OfferShop(Master(uw));
+				return;
+			}
 			KotodamaHttpAccessor.work_StartMiniGame(uw.id, game.id, (HttpRecvData_work_StartMiniGame recv) => {
 				if (recv.r == HttpRecvDataBase.RCode.Success) gameMain.toMiniGame.MiniGameAudition(uw, game);
 				return 0;
@@ -151,8 +155,8 @@ public class OshigotoMain : MonoBehaviour
 	bool SelectWork(GameObject obj)
 	{
 		m_Work mw = selectList[obj.GetComponent<ScrollViewItemMove>().MagicNumber];
-		if (KotodamaDataManager.stamina < mw.stamina) {
-			systemWindowCtrl.SystemWindowOpen(TEXT_NO_STAMINA, (int sel) => { if (sel == 1) gameMain.toShop.Work2Shop(mw); });
+		if (!KotodamaIconKind.CheckStamina(mw.stamina)) {
+			OfferShop(mw);
 			return true;
 		}
 		KotodamaHttpAccessor.work_Start(mw.id, (HttpRecvData_work_Start recv) => {
@@ -163,6 +167,12 @@ public class OshigotoMain : MonoBehaviour
 			return 0;
 		});
 		return true;
+	}
+
+	/// <summary>スタミナが足りない: ショップへ行くかを聞く</summary>
+	void OfferShop(m_Work mw)
+	{
+		systemWindowCtrl.SystemWindowOpen(TEXT_NO_STAMINA, (int sel) => { if (sel == 1) gameMain.toShop.Work2Shop(mw); });
 	}
 
 	void CloseSelect()

@@ -550,8 +550,7 @@ static class Handlers
 		if (st.clearedTime != 0) return r;
 		st.clearedTime = Now;
 		// このクリアで解放されるストーリーが未読で並ぶ
-		List<int> released = p.ReleaseStories(s => s.needStoryId == q.storyId);
-		if (released.Count > 0) r.showPrizeStory = new List<ShowPrize> { new ShowPrize { newStoryIdArr = released } };
+		p.ReleaseStories(s => s.needStoryId == q.storyId);
 		return r;
 	}
 	public static HttpRecvData_story_ClearedList story_ClearedList(Player p, HttpSendData_story_ClearedList q)
@@ -567,7 +566,7 @@ static class Handlers
 	/// <summary>スタミナを使い、所要秒数の後を終了時刻に、始めた回数を数える</summary>
 	public static HttpRecvData_work_Start work_Start(Player p, HttpSendData_work_Start q)
 	{
-		p.Pay((int)KotodamaIconKind.IconKind.Stamina, Mst<m_Work>().Find(x => x.id == q.workId).stamina);
+		if (!p.Pay((int)KotodamaIconKind.IconKind.Stamina, Mst<m_Work>().Find(x => x.id == q.workId).stamina)) return Check(new HttpRecvData_work_Start(), false);
 		u_Work w = new u_Work { id = Player.NewId, charaId = p.user.charaId, workId = q.workId, endTime = Now + Conf(q.workId).seconds, state = u_Work.State.Working };
 		p.d.u_workArr.Add(w);
 		u_WorkState ws = p.d.u_workStateArr.Find(x => x.charaId == w.charaId && x.workId == w.workId);

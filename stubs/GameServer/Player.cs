@@ -164,9 +164,11 @@ class Player
 			user.payCoin -= vol - free;
 			return true;
 		case KotodamaIconKind.IconKind.Stamina:
+			if (Held(chara.maxStamina, chara.staminaMaxTime, gs.staminaRecoverTime) < vol) return false;
 			chara.staminaMaxTime = Math.Max(chara.staminaMaxTime, Program.Now) + vol * gs.staminaRecoverTime;
 			return true;
 		case KotodamaIconKind.IconKind.BPoint:
+			if (Held(gs.bpMax, chara.bpMaxTime, gs.bpRecoverTime) < vol) return false;
 			chara.bpMaxTime = Math.Max(chara.bpMaxTime, Program.Now) + vol * gs.bpRecoverTime;
 			return true;
 		}
@@ -174,6 +176,12 @@ class Player
 		if (pt.vol < vol) return false;
 		pt.vol -= vol;
 		return true;
+	}
+
+	/// <summary>満タン時刻から今の量 (u_Chara.stamina と同じ: 待つ回復1回ごとに1少ない)</summary>
+	static int Held(int max, int full_time, int recover_time)
+	{
+		return max - (int)Math.Ceiling(Math.Max(full_time - Program.Now, 0) / (double)recover_time);
 	}
 
 	/// <summary>報酬を渡す (kind は KotodamaIconKind、prm1 は ID、prm2 は数・レベル)。返すのは獲得・変化した分</summary>

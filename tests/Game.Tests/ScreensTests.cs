@@ -368,8 +368,7 @@ public class ScreensTests
 	[Fact]
 	public void WorkScreenStartsEndsRaisesShortensCancelsAndPlaysTheMiniGame()
 	{
-		string dir = NewDir();
-		AtHome(dir, Office());
+		AtHome(NewDir(), Office());
 		Until(() => Scene == "oshigoto", "tap workButton");
 		OshigotoMain om = One<OshigotoMain>();
 		// an item as its shown labels say (title, then info); the slots, and the shown choices
@@ -382,10 +381,11 @@ public class ScreensTests
 			return shown();
 		};
 		Func<string, string, u_Work> start = (cate, work) => {
+			int works = KotodamaDataManager.getUser<u_Work>().Count;
 			choose("お仕事を入れられます");
 			choose(cate);
-			Do("tap " + work);
-			Until(() => slots().Contains(work + " 残り"));
+			UICamera.Tap(om.selectScrollView.ItemList.First(o => says(o) == work));	// the choice, not a slot of that name
+			Until(() => KotodamaDataManager.getUser<u_Work>().Count > works && slots().Contains(work + " 残り"));
 			return KotodamaDataManager.getUser<u_Work>().Last();
 		};
 		// the shop offered by the question, and back
@@ -396,9 +396,8 @@ public class ScreensTests
 			Until(() => Scene == "oshigoto", "tap backButton");
 			om = One<OshigotoMain>();
 		};
-		Func<string[]> rewards = () => {
+		Func<RewardWindowController2, string[]> rewards = reward => {
 			var seen = new List<string>();
-			RewardWindowController2 reward = om.rewardWindow;
 			Until(() => reward.IsOpen);
 			while (reward.IsOpen) {
 				Until(() => !reward.IsOpen || seen.Count == 0 || Shown(reward) != seen.Last());
@@ -427,7 +426,7 @@ public class ScreensTests
 		KotodamaDataManager.nowTime = dance.endTime;
 		Until(() => slots().StartsWith("ダンスレッスン お仕事が終わりました"));
 		Do("tap ダンスレッスン");
-		Assert.Equal(new[] { "item コイン60", "item 時短チケット1" }, rewards());
+		Assert.Equal(new[] { "item コイン60", "item 時短チケット1" }, rewards(om.rewardWindow));
 		Assert.Equal("お仕事を入れられます | スケジュール枠を100コインで増やせます", slots());
 		Until(() => KotodamaDataManager.u_user.scheduleLimit == 2, "tap スケジュール枠を100コインで増やせます");
 		Assert.Equal(10, KotodamaDataManager.coin);
@@ -440,7 +439,7 @@ public class ScreensTests
 		Do("tap OshigotoMain/systemWindowCtrl/SystemYes");
 		Until(() => slots().StartsWith("ボイスレッスン お仕事が終わりました"));
 		Do("tap ボイスレッスン");
-		Assert.Equal(new[] { "item マネー300" }, rewards());
+		Assert.Equal(new[] { "item マネー300" }, rewards(om.rewardWindow));
 		u_Work voice = start("レッスン", "ボイスレッスン");
 		Do("tap ボイスレッスン");
 		toShopAndBack("時短チケットを持っていません。ショップへ行きますか？");
@@ -452,8 +451,9 @@ public class ScreensTests
 		Until(() => slots() == "お仕事を入れられます | お仕事を入れられます | スケジュール枠を100コインで増やせます");
 		Assert.DoesNotContain(KotodamaDataManager.getUser<u_Work>(), w => w.id == voice.id);
 
-		// the minigame of a work, played to its result being sent
+		// two recordings: the first one's minigame played on auto, the time it saved shown in the result, then that work is over
 		u_Work tv = start("メディア", "テレビ収録");
+		start("メディア", "テレビ収録");
 		GameMain main = SingletonMonoBehaviour<GameMain>.instance;
 		Do("tap テレビ収録");
 		Until(() => Scene == "minigame_title");
@@ -461,25 +461,23 @@ public class ScreensTests
 		Until(() => (bm = One<Btl2Main>()) != null && bm.isStart);
 		Until(() => Scene == "minigame_result", bm.btl2Gobj.AutoPlayOn ? null : "tap autoButton");
 		Assert.Equal((tv.id, 7), (main.toMiniGame.workEndResult.u_workId, main.toMiniGame.workEndResult.gameId));
-		Assert.NotEqual(HttpSendData_work_EndMiniGame.Result.Failure, main.toMiniGame.workEndResult.result);
-
-		// at the next start: the stamina is spent, so a new work offers the shop; the work is over and its end opens the break story
-		Boot(dir);
-		Until(() => Scene == "title");
-		Until(() => Scene == "home", "tap homeButton");
-		Until(() => Scene == "oshigoto", "tap workButton");
+		Assert.Matches("^scenario 「テレビ収録」が(59|60)分短くなりました$", rewards(One<MiniGameResultMain>().rewardWindow).Single());
+		Until(() => Scene == "oshigoto");
 		om = One<OshigotoMain>();
+		Until(() => slots().StartsWith("テレビ収録 残り") && slots().Contains("| テレビ収録 お仕事が終わりました"));
+
+		// the stamina is spent: the second one's minigame offers the shop; the first one's end opens the break story
+		Action<string> tapSlot = state => UICamera.Tap(om.workScrollView.ItemList.First(o => says(o).StartsWith("テレビ収録 " + state)));
 		Assert.Equal(0, KotodamaDataManager.stamina);
-		choose("お仕事を入れられます");
-		choose("レッスン");
-		Do("tap ダンスレッスン");
+		tapSlot("残り");
 		toShopAndBack("スタミナが足りません。ショップへ行きますか？");
-		Until(() => slots().StartsWith("テレビ収録 お仕事が終わりました"));
-		Do("tap テレビ収録");
-		Assert.Equal(new[] { "item マネー300" }, rewards());
-		Until(() => slots().StartsWith("テレビ収録 休憩イベントが起きています"));
-		Until(() => Scene == "adv", "tap テレビ収録");
-		SceneChangeAdv adv = SingletonMonoBehaviour<GameMain>.instance.toAdv;
+		Until(() => slots().Contains("テレビ収録 お仕事が終わりました"));
+		tapSlot("お仕事が終わりました");
+		Assert.Equal(new[] { "item マネー300" }, rewards(om.rewardWindow));
+		Until(() => slots().Contains("テレビ収録 休憩イベントが起きています"));
+		tapSlot("休憩イベントが起きています");
+		Until(() => Scene == "adv");
+		SceneChangeAdv adv = main.toAdv;
 		Assert.Equal((tv.id, 90), (adv.WorkEventId, adv.AdvStoryId));
 	}
 

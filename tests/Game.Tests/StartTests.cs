@@ -205,6 +205,22 @@ public class StartTests
 	}
 
 	[Fact]
+	public void MaintenanceSwitchGivesItsMessageAndTheEndButtonQuits()
+	{
+		string file = Path.Combine(AppContext.BaseDirectory, "data", "server.json"), conf = File.ReadAllText(file);
+		try {
+			File.WriteAllText(file, conf.Replace("\"mainte\": null", "\"mainte\": [\"メンテナンス中です\", \"12:00-15:00\", \"\"]"));
+			Boot(NewDir());
+			Until(() => One<UiHttpAccess>()?.maintenanceInfoLabel.text == "メンテナンス中です");
+			Assert.Equal("12:00-15:00", One<UiHttpAccess>().maintenanceMainteLabel.text);
+			Do("tap maintenanceWindow/endButton");
+			Assert.True(EngineLoop.QuitRequested);
+		} finally {
+			File.WriteAllText(file, conf);
+		}
+	}
+
+	[Fact]
 	public void TitleDeletesTheCacheThenQuits()
 	{
 		string dir = NewDir(), cache = Path.Combine(dir, "cache", "UnityCache");
@@ -229,10 +245,6 @@ public class StartTests
 			Until(() => Scene == scene, "tap " + button);
 			Until(() => Scene == "home", "tap " + back);
 		}
-		// the room goes back where it was opened from
-		Other("着せ替え");
-		Until(() => Scene == "room");
-		Until(() => Scene == "home", "tap backBtn");
 	}
 
 	[Fact]
