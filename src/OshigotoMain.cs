@@ -101,10 +101,11 @@ public class OshigotoMain : MonoBehaviour
 	/// <summary>作業中: ミニゲームのあるお仕事はミニゲームへ (払えなければショップへ行くかを聞く)。他は時短アイテムを使うか (無ければショップへ行くか)、使わなければやめるかを聞く</summary>
 	void NowClick(u_Work uw)
 	{
-		m_Audition game = AuditionCalc.mAudition2Id(Master(uw).gameId);
+		m_Work mw = Master(uw);
+		m_Audition game = AuditionCalc.mAudition2Id(mw.gameId);
 		if (game != null) {
 			if (!KotodamaIconKind.CheckIconItem(game.pointKind, 0, game.pointVol)) {
-				OfferShop(Master(uw));
+				OfferShop(mw);
 				return;
 			}
 			KotodamaHttpAccessor.work_StartMiniGame(uw.id, game.id, (HttpRecvData_work_StartMiniGame recv) => {
