@@ -110,12 +110,11 @@ class Player
 		return uc;
 	}
 
-	/// <summary>合うストーリーを未読で並べる (返すのは新しく並んだID)</summary>
-	public List<int> ReleaseStories(Func<m_Story, bool> which)
+	/// <summary>合うストーリーで並んでいないものを未読で並べる</summary>
+	public void ReleaseStories(Func<m_Story, bool> which)
 	{
-		List<int> ids = Program.Mst<m_Story>().Where(s => which(s) && !d.u_storyArr.Exists(x => x.storyId == s.id)).Select(s => s.id).ToList();
-		d.u_storyArr.AddRange(ids.Select(id => new u_Story { storyId = id, showableTime = Program.Now, readableTime = Program.Now }));
-		return ids;
+		d.u_storyArr.AddRange(Program.Mst<m_Story>().Where(s => which(s) && !d.u_storyArr.Exists(x => x.storyId == s.id))
+			.Select(s => new u_Story { storyId = s.id, showableTime = Program.Now, readableTime = Program.Now }).ToList());
 	}
 
 	/// <summary>
