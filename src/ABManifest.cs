@@ -47,7 +47,9 @@ public class ABManifest : SingletonMonoBehaviour<ABManifest> {
 		WWW www = WWW.LoadFromCacheOrDownload(abVer.bundleUrl, abVer.ver);
 		yield return www;
 		if (www.error != null) {
-			throw new System.Exception("WWW download had an error:" + www.error);
+			Debug.LogError("WWW download had an error:" + www.error);
+			KotodamaVersionUp.onFinishLoadManifest ();
+			yield break;
 		}
 		AssetBundle bundle = www.assetBundle;
 		// manifestをアプリ起動時に一度ダウンロードする
