@@ -209,6 +209,7 @@ public class AnimatorPlayController : MonoBehaviour
 			if (animInfo.fullPathHash != oldHashs [i]) {
 				if (trgFlag) {
 					trgFlag = false;
+					oldHashs [i] = animInfo.fullPathHash;
 					return true;
 				} else {
 					break;
