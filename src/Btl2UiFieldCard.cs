@@ -37,12 +37,12 @@ public class Btl2UiFieldCard : MonoBehaviour {
     }
     /// <summary>
     /// idx 0 is the newest card, idx 1 the one before it. With putCount 3, idx 0 gives slot 2. The
-    /// check is on idx, not on the computed slot, so putCount must be past idx for the result to be
-    /// in range.
+    /// check is on idx and on the computed slot; a slot out of range falls back to slot 0 with a
+    /// warning.
     /// </summary>
     public CardYard GetOldYard(int idx) {
         int old_idx = putCount - idx -1;
-        if (idx >= 0 && idx < cardYardList.Count) { return cardYardList[old_idx]; }
+        if (idx >= 0 && idx < cardYardList.Count && old_idx >= 0 && old_idx < cardYardList.Count) { return cardYardList[old_idx]; }
         Debug.LogWarning("GetOldYard idx error!" + idx);
         return cardYardList[0];
     }
