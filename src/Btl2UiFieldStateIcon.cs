@@ -33,6 +33,7 @@ public class Btl2UiFieldStateIcon : AnimatorPlayController {
 
     private bool CloseTrg;
     private bool SetTrg;
+    private Coroutine closeRoutine;
 
     private ParamChange moveParam = new ParamChange(ParamChange.CalcMode.Timer, 1.0f, 0f);
     /// <summary>
@@ -71,13 +72,16 @@ public class Btl2UiFieldStateIcon : AnimatorPlayController {
         textLabel.SetLabelText(string.Empty);
         turnLabel.SetLabelText(string.Empty);
     }
+    void OnDisable() {
+        closeRoutine = null;
+    }
     // Update is called once per frame
     void Update() {
         UpdateAnimatorPlayController();
         // Close and set steps run only when the animator reaches the matching tagged state; the
         // flags make each step run once per request.
-        if (TagCheck(TAG_CLOSE)) {
-            StartCoroutine(CloseIcon());
+        if (TagCheck(TAG_CLOSE) && CloseTrg && closeRoutine == null) {
+            closeRoutine = StartCoroutine(CloseIcon());
         }
         if (TagCheck(TAG_START)) {
             SetIcon();
@@ -103,6 +107,7 @@ public class Btl2UiFieldStateIcon : AnimatorPlayController {
         iconYard.DestroyChildren(true);
         textLabel.SetLabelText(string.Empty);
         turnLabel.SetLabelText(string.Empty);
+        closeRoutine = null;
     }
 
     public void CloseParam() {
@@ -135,6 +140,11 @@ public class Btl2UiFieldStateIcon : AnimatorPlayController {
             return;
         }
 
+        if (closeRoutine != null) {
+            StopCoroutine(closeRoutine);
+            closeRoutine = null;
+        }
+        CloseTrg = false;
         SetTrigger(ICON_CREATE_TRG);
         iconName = icon_name;
         SetTrg = true;

@@ -33,6 +33,7 @@ namespace UnityEngine
 			return Engine.StartRoutine(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.StopRoutines(r => r.owner == this && r.method == methodName); }
+		public void StopCoroutine(Coroutine routine) { Engine.StopRoutines(r => r == routine); }
 	}
 
 	public class YieldInstruction { }
