@@ -146,6 +146,7 @@ public class CardGeneralDeckMakeList : SceneChildControll
 		// consistent.
 		if (cd_list.Count == 0) {
 			KotodamaCommon.myCardDeck.DeckMakeCancel();
+			deckStatusComponent.SetDeckParam (KotodamaCommon.myCardDeck.NowDeck, KotodamaCommon.myStatus.GetSeiyu().TotalTypesParam, null);
 			ChoiceOkBtn.isEnabled = false;
 
 			SetBool (SKILL_PANEL_BOOL, false);

@@ -79,6 +79,12 @@ public class CardTests
 		Assert.Equal(new[] { 106, 202, 203, 204, 205, 206 }, Cards.NowDeck.CardIds.OrderBy(i => i));
 		Assert.NotEqual(red, Text(make.deckStatusComponent.scoreRedLabel));
 		Assert.Equal("青スコア " + new DeckParam(Cards.NowDeck, KotodamaCommon.myStatus.GetSeiyu().TotalTypesParam, null).Card_B, Text(make.deckStatusComponent.scoreBlueLabel));
+		// the list sorted again: the choice is cleared, the deck and its stats as they were
+		UICamera.Tap(make.cvCtrl.SortFilterOpenBtn.gameObject);
+		foreach (string b in new[] { "sortDescOnOff/On", "closeButton" }) UICamera.Tap(make.cvCtrl.SortFilterScript.transform.Find(b).gameObject);
+		Until(() => make.cvCtrl.ChoiceNum == 0);
+		Assert.Equal(red, Text(make.deckStatusComponent.scoreRedLabel));
+		Pick(make.cvCtrl, 106);
 		To("ChoiceOkBtn", Step.DeckList);
 		Assert.Equal(new[] { 106, 202, 203, 204, 205, 206 }, Cards.SelDeck(0).CardIds.OrderBy(i => i));
 		Assert.False(Cards.UserDeckCheck());
