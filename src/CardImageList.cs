@@ -192,6 +192,7 @@ public class CardImageList : SingletonMonoBehaviour<CardImageList>
         }
         textureWorkList.Clear();
         cardImages.Clear();
+        ActiveTextureWork = null;
     }
 
     /// <summary>
