@@ -70,6 +70,11 @@ public class CardModelMain : SingletonMonoBehaviour<CardModelMain>
 	/// </summary>
 	private static bool isQuitting = false;
 
+	/// <summary>
+	/// Set when this copy passed the singleton guard in Awake.
+	/// </summary>
+	private bool isSingletonOwner = false;
+
 
 
 	/// <summary>
@@ -81,6 +86,7 @@ public class CardModelMain : SingletonMonoBehaviour<CardModelMain>
 			Destroy(gameObject);
 			return;
 		}
+		isSingletonOwner = true;
 		Seiyu seiyu = KotodamaCommon.myStatus.GetSeiyu();
 		Debug.Log(seiyu.Name);
 
@@ -127,6 +133,9 @@ public class CardModelMain : SingletonMonoBehaviour<CardModelMain>
 	/// Destroy this instance.
 	/// </summary>
 	private void OnDestroy() {
+		if (!isSingletonOwner) {
+			return;
+		}
 		KotodamaSpringManager.IsActiveSystem = true;
 		// Skipped while the application is quitting, when GameMain may already be torn down.
 		if (!isQuitting) {
