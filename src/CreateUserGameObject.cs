@@ -105,23 +105,23 @@ public class CreateUserGameObject : MonoBehaviour {
 	}
 
 	public string userName{
-		get{ return userNameInput.label.text; }
+		get{ return userNameInput.value; }
 	}
 
 	public string officeName{
-		get{ return officeNameInput.label.text; }
+		get{ return officeNameInput.value; }
 	}
 
 	public string codeText{
-		get{ return codeTextInput.label.text; }
+		get{ return codeTextInput.value; }
 	}
 
 	public string shiftPassName{
-		get{ return shiftPassInput.label.text; }
+		get{ return shiftPassInput.value; }
 	}
 
 	public string shiftOfficeName{
-		get{ return shiftOfficeInput.label.text; }
+		get{ return shiftOfficeInput.value; }
 	}
 
 	public bool	IsCodeText { get; private set; }
