@@ -244,7 +244,7 @@ public class CsvLoader : MonoBehaviour
         string seted_str = txtAsset.text.Replace("\"", string.Empty);
 
         //１行ごとに分割
-        string[] strArrayData = seted_str.Split(new char[] { '\n' });
+        string[] strArrayData = seted_str.Split(new char[] { '\r', '\n' });
 
         // All double quotes were removed and rows are split on commas, so a field cannot hold a
         // comma.
