@@ -497,15 +497,15 @@ public class Deck {
 			int idx = 0;
 			foreach(var ud in ud_list) {
 				// Compares in order against the dictionary key order, so the same cards added in a
-				// different order count as a mismatch. Extra cards beyond the saved rows are not
-				// checked, and with no saved rows the result is always true.
+				// different order count as a mismatch. Extra cards beyond the saved rows count as a
+				// mismatch, and with no saved rows the result is always true.
 				if (this.CardIds.Count <= idx)
 					return false;		// 枚数不一致
 				if (ud.serifId != this.CardIds[idx])
 					return false;		// カード不一致
 				idx++;
 			}
-			return true;
+			return this.CardIds.Count == idx;		// 枚数一致か
 		}
 		return true;
 	}
