@@ -166,11 +166,11 @@ namespace Kotodama
 		/// </summary>
 		protected int BaseScore {
 			get {
-				if (DataType == Classification.Npc) {
+				if (DataType == Classification.Npc || DataType == Classification.User) {
 					SetMasterSerifGrow ();
 				} 
 				// Score grows with cost: base 100, grow rate 5 and cost 3 give 100 + 15 = 115.
-				// User cards do not refresh the grow row here.
+				// User cards refresh the grow row here when their level has changed.
 				return mSerif.baseScore + (mSerifGrow.scoreGrowRate * mSerif.cost);
 			}
 		}
