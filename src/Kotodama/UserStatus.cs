@@ -86,7 +86,7 @@ namespace Kotodama
             if (KotodamaDataManager.getEnemy<u_User>().Count == 0) { return; }
             DataType = Classification.Enemy;
             InitEnemySeiyu();
-            Name = KotodamaDataManager.getEnemy<u_User>()[0].productionName;
+            Name = KotodamaDataManager.getEnemy<u_User>()[0].name;
             OfficeName = KotodamaDataManager.getEnemy<u_User>()[0].productionName;
             Debug.Log("Enemy UserStatus:Make=" + OfficeName + "/Name=" + Name);
         }

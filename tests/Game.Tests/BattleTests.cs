@@ -226,6 +226,7 @@ public class BattleTests
 		Assert.Equal(106000011, Main.toBattle.mAuditionId);
 		Btl2Main bm = null;
 		Until(() => (bm = One<Btl2Main>()) != null && bm.isStart);
+		Assert.Equal(KotodamaDataManager.getEnemy<u_User>()[0].name, Text(bm.btl2Gobj.uiStatusEnemy.nameLabel));
 		ToResult(bm);
 		Until(() => Label("rankPointLabel") == Main.toBattle.auditionEndResult.totalScore.ToString());
 		Until(() => Scene == "league", "tap resultLeague/endButton");
