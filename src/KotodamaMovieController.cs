@@ -7,9 +7,13 @@ using UnityEngine;
 public class KotodamaMovieObject : MonoBehaviour {
     public bool movie_end_flag = false;
 
-    private string MOVIE_FILE_PATH_LOCAL = Application.persistentDataPath + "/data/opening.mp4";
+    private string MOVIE_FILE_PATH_LOCAL;
     private string MOVIE_FILE_PATH_SERVER = "http://" + KotodamaSetting.abDomain + "/unitymovie/product/opening.mp4";
     private const string OP_MOVIE = "opening.mp4";
+
+    void Awake() {
+        MOVIE_FILE_PATH_LOCAL = Application.persistentDataPath + "/data/opening.mp4";
+    }
 
     // Update is called once per frame
     void Update() {
