@@ -38,12 +38,16 @@ public class LoginbonusMain : MonoBehaviour
 
     void Start()
     {
-        // An id with no master entry adds null, and the sort would then throw.
+        // An id with no master entry is skipped, so the sort sees no null.
         uLoginBonusList = hrdHomeRegular.u_loginBonusArr;
         foreach (u_LoginBonus u_login_bonus in uLoginBonusList)
         {
-            mLoginBonusList.Add(
-                KotodamaDataManager.getMst<m_LoginBonus>().Where(p => p.id == u_login_bonus.loginBonusId).FirstOrDefault());
+            m_LoginBonus m_login_bonus =
+                KotodamaDataManager.getMst<m_LoginBonus>().Where(p => p.id == u_login_bonus.loginBonusId).FirstOrDefault();
+            if (m_login_bonus != null)
+            {
+                mLoginBonusList.Add(m_login_bonus);
+            }
             
         }
 
