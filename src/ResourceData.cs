@@ -382,8 +382,8 @@ public class ResourceData {
 				if( !debug_bundle_unuse_flag ) {
 					if( abRequest == null ) {
 						Debug.Log("<color=#4682b4>バンドルからのアセット取出開始 バンドルパス=" + m_abVer.bundlePath + " リソース名=" + resourceName + "</color>\n");
+						abRequest = assetBundle.LoadAssetAsync(m_abVer.assetFileName);
 					}
-					abRequest = assetBundle.LoadAssetAsync(m_abVer.assetFileName);
 					if(!abRequest.isDone){
 						return false;
 					}
@@ -557,15 +557,15 @@ public class ResourceData {
 		}
 
 		//	読込中ならアニメを進める
-		if (loadingState == LoadState.Loading && loading_obj ) {
+		if (loadingState == LoadState.Loading ) {
 			// The component is looked up and then assigned a value a second time before use.
-			var l_anim = loading_obj.GetComponent<LoadingAnimation>();
-			l_anim = loading_obj.GetComponent<LoadingAnimation>( );
+			var l_anim = loading_obj ? loading_obj.GetComponent<LoadingAnimation>() : null;
+			l_anim = loading_obj ? loading_obj.GetComponent<LoadingAnimation>( ) : null;
 			while (!UpdateLoading()) {
-				l_anim.loadProgress = loadProgress;
+				if (l_anim != null) l_anim.loadProgress = loadProgress;
 				yield return 0;
 			}
-			l_anim.loadProgress = 1.0f;
+			if (l_anim != null) l_anim.loadProgress = 1.0f;
 		}
 
 		if (loadingState == LoadState.Failed ) {
