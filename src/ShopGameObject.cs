@@ -278,6 +278,7 @@ public class ShopGameObject : MonoBehaviour
     /// <summary> 購入の確認.</summary>
     private void PurchaseConfirm( GameObject _obj, m_ShopLineup _mShopLineup )
     {
+        chargeFlg = false;
         // m_マスターデータを保存
         mShop = _mShopLineup;		
 
