@@ -225,6 +225,7 @@ public class TutorialSystem : MonoBehaviour {
 	/// </summary>
 	public static void SubStepClear() {
 		_subStep = 0;
+		_last_touch_name = string.Empty;
 	}
 	//-----------------------------------------//
 
