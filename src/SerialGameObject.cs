@@ -26,7 +26,7 @@ public class SerialGameObject : MonoBehaviour {
     public UIInput serialcodeInput;
     public string serialcodeText{
     	get{
-    		return serialcodeInput.label.text;
+    		return serialcodeInput.value;
     	}
     }
 
