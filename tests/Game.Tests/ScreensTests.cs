@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static StartTests;
 
-/// <summary>The shop, stories, presents, serial codes, options, login bonus, tutorial, rewards, work list and debug panels (issue 6).</summary>
+/// <summary>The shop, stories, presents, serial codes, options, login bonus, tutorial, rewards, work list and debug panels.</summary>
 public class ScreensTests
 {
 	/// <summary>a new user up to the title: the first visit home (with today's login bonus) is still to come</summary>
