@@ -558,9 +558,7 @@ public class ResourceData {
 
 		//	読込中ならアニメを進める
 		if (loadingState == LoadState.Loading ) {
-			// The component is looked up and then assigned a value a second time before use.
 			var l_anim = loading_obj ? loading_obj.GetComponent<LoadingAnimation>() : null;
-			l_anim = loading_obj ? loading_obj.GetComponent<LoadingAnimation>( ) : null;
 			while (!UpdateLoading()) {
 				if (l_anim != null) l_anim.loadProgress = loadProgress;
 				yield return 0;
